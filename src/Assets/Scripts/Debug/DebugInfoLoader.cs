@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DebugInfoLoader : MonoBehaviour 
+{
+	void Awake () 
+    {
+        Application.LoadLevelAdditive("DEBUGINFO");
+	}	
+}

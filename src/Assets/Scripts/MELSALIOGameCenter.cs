@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MELSALIOGameCenter : MonoBehaviour {
+	// Use this for initialization
+	void Start () {
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class TutorialMessage : MonoBehaviour {
+
+	void OnAnimDone () {
+		gameObject.SetActive(false);
+	}
+}

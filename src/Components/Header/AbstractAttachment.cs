@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class AbstractAttachment : MonoBehaviour
+{
+    public virtual void Detach()
+    {
+    }
+}

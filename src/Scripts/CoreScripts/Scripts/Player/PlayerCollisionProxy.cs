@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class PlayerCollisionProxy : MonoBehaviour 
+{
+	public 	CapsuleCollider capsule;
+	public GusPlayerController owner;
+}

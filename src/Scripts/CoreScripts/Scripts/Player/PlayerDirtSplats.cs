@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class PlayerDirtSplats : MonoBehaviour 
+{
+	public ParticleSystem	particles;
+	public void Show()
+	{
+		particles.Play();
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ClusterParent : MonoBehaviour {
+
+	public Transform clusterTransform;
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+	public class ClusterReparent : MonoBehaviour
+	{
+		
+		private void Reparent(Transform newParent)
+		{
+			transform.parent = newParent;
+		}
+	}

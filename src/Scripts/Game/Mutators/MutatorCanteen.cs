@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MutatorCanteen : AbstactMutator {
+
+	void Start()
+	{
+		Destroy(this);
+	}
+}

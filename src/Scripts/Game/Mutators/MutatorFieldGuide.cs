@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class MutatorFieldGuide : AbstactMutator {
+
+	void Start()
+	{	
+		ResourceLoader.Instance.TransientData.usedXPBonus = true;
+		
+		Destroy(this);
+	}
+	
+}

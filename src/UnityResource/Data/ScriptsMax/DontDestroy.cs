@@ -1,0 +1,7 @@
+public class DontDestroy : UnityEngine.MonoBehaviour
+{
+	void Start ()
+	{
+		UnityEngine.Object.DontDestroyOnLoad(gameObject);
+	}
+}
