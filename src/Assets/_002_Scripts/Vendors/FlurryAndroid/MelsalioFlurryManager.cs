@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 
-public class MelsalioFlurryManager : MonoSingleton<MelsalioFlurryManager>
+public class AnalyticsManager : MonoSingleton<AnalyticsManager>
 {
 	[SerializeField]
 	EnvironmentEnum environment = EnvironmentEnum.SandboxNEW;
@@ -20,6 +20,32 @@ public class MelsalioFlurryManager : MonoSingleton<MelsalioFlurryManager>
 	public AppStoresEnum AppStore {
 		get {
 			return this.appStore;
+		}
+	}
+
+	public bool AdOpenned { get; set; }
+
+	bool shouldSendEventsToDebug;
+	public bool ShouldSendEventsToDebug {
+		get {
+			return this.shouldSendEventsToDebug;
+		}
+	}
+
+	public void ToggleEventsToDebug ()
+	{
+		this.shouldSendEventsToDebug = !this.shouldSendEventsToDebug;
+	}
+
+	// one id per install, kept in the prefs
+	public string UserSwrveId {
+		get {
+			string id = PlayerPrefs.GetString("mw_userId");
+			if(string.IsNullOrEmpty(id)) {
+				id = Guid.NewGuid().ToString();
+				PlayerPrefs.SetString("mw_userId", id);
+			}
+			return id;
 		}
 	}
 
@@ -121,6 +147,9 @@ public class MelsalioFlurryManager : MonoSingleton<MelsalioFlurryManager>
 	}
 
 	public void LogNamedEvent(string eventName, Dictionary<string, string> payload, bool shouldLogFlurry = true) {
+		if(shouldSendEventsToDebug) {
+			Debug.Log("Event: " + eventName);
+		}
 		if(shouldLogFlurry) {
 		  LogFlurryEvent(eventName, payload);
 	    }

@@ -1,0 +1,9 @@
+public enum CurrencySourceEnum
+{
+	RCDistanceRun,
+	RCCrate,
+	LMCrate,
+	LMAchievement,
+	LMLevelUp,
+	LMSocialShare
+}

@@ -1,0 +1,8 @@
+public enum GusHeadType
+{
+	NORMAL,
+	GAS_MASK,
+	HELMET,
+	ARMOR,
+	NONE
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class StageData
+{
+	public int rcGains;
+	public int lmGains;
+}

@@ -1,0 +1,5 @@
+public interface IResetableGameObject
+{
+	void ResetGameState();
+	ResetableGameObject ShowGameObject();
+}

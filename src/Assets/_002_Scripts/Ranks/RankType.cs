@@ -1,0 +1,10 @@
+public enum RankType
+{
+	PRIVATE,
+	LIEUTENANT2,
+	LIEUTENANT,
+	CAPTAIN,
+	MAJOR,
+	LTCOLONEL,
+	COLONEL
+}

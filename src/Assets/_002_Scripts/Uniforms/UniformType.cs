@@ -1,0 +1,10 @@
+public enum UniformType
+{
+	CANADIAN,
+	BRITISH,
+	RUSSIAN,
+	OTTOMAN,
+	GERMAN,
+	FRENCH,
+	AMERICAN
+}

@@ -1,0 +1,5 @@
+public enum AppStoresEnum
+{
+	google,
+	amazon
+}

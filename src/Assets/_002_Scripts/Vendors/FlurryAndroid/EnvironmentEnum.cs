@@ -1,0 +1,5 @@
+public enum EnvironmentEnum
+{
+	SandboxNEW,
+	Production
+}

@@ -1,0 +1,6 @@
+public enum ClusterObjectEvents
+{
+	SPAWN_CLUSTER,
+	TUTORIAL_END,
+	RECORD_DISTANCE
+}

@@ -1,0 +1,5 @@
+public interface IDammagable
+{
+	void Kill(DamageTypes damageType);
+	void Stun(DamageTypes damageType);
+}

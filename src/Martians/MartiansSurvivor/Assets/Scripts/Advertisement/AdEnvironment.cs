@@ -1,0 +1,5 @@
+public enum AdEnvironment
+{
+	noneDebug,
+	production
+}

@@ -1,0 +1,10 @@
+using System;
+
+[Serializable]
+public class Reward
+{
+	public string itemIndexShort;
+	public bool locked;
+	public int rations;
+	public int victisite;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class ItemIdItemCount
+{
+	public string ItemName;
+	public int ItemCount;
+}

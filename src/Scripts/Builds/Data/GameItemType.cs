@@ -1,0 +1,12 @@
+public enum GameItemType
+{
+	ARMOUR,
+	HELMET,
+	COMPASS,
+	MEDKIT,
+	FIELDGUIDE,
+	CANTEEN,
+	LIVINGMETAL,
+	RATIONS,
+	RIFLE
+}

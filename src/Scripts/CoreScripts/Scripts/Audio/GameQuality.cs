@@ -1,0 +1,6 @@
+public enum GameQuality
+{
+	LOW,
+	MED,
+	HIGH
+}

@@ -1,0 +1,5 @@
+public enum CurrencyTypeEnum
+{
+	ration_cards,
+	living_metal
+}

@@ -1,0 +1,43 @@
+// Stand-in for the Prime31 Facebook plugin: Facebook can't be reached here; calls are logged and kept in Calls, and no session opens nor share succeeds unless raised.
+using System.Collections.Generic;
+using System.Linq;
+
+public static class FacebookAndroid
+{
+	public static readonly List<string> Calls = new List<string>();
+	internal static bool sessionValid;
+
+	public static void init(bool printKeyHash)
+	{
+		VendorSDK.Record(Calls, "Facebook", "init");
+	}
+
+	public static bool isSessionValid() { return sessionValid; }
+
+	public static void login()
+	{
+		VendorSDK.Record(Calls, "Facebook", "login");
+	}
+
+	public static void showFacebookShareDialog(Dictionary<string, object> parameters)
+	{
+		VendorSDK.Record(Calls, "Facebook", "showFacebookShareDialog {" + string.Join(", ", parameters.Select(p => p.Key + "=" + p.Value)) + "}");
+	}
+}
+
+public static class FacebookManager
+{
+	public static event System.Action sessionOpenedEvent;
+	public static event System.Action<Dictionary<string, object>> shareDialogSucceededEvent;
+
+	public static void RaiseSessionOpened()
+	{
+		FacebookAndroid.sessionValid = true;
+		if (sessionOpenedEvent != null) sessionOpenedEvent();
+	}
+
+	public static void RaiseShareDialogSucceeded(Dictionary<string, object> result)
+	{
+		if (shareDialogSucceededEvent != null) shareDialogSucceededEvent(result);
+	}
+}
