@@ -18,7 +18,7 @@ namespace UnityEngine
 
 		public static ThreadPriority backgroundLoadingPriority { get; set; }
 		public static string dataPath { get { return path ?? AppContext.BaseDirectory.TrimEnd('/', '\\'); } set { path = value; } }
-		public static bool isEditor { get { return false; } }
+		public static bool isEditor { get; set; }
 		public static string loadedLevelName { get; internal set; } = "";
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static int targetFrameRate { get; set; }

@@ -32,6 +32,7 @@ namespace UnityEngine
 		{
 			lastPass = drawing;
 			drawing = new List<string>();
+			presses.Clear();
 			field = 0;
 		}
 

@@ -258,6 +258,8 @@ public class MenuController : MonoBehaviour
 
   void EnableButtons()
   {
+    if (rewardPanel && rewardPanel.activeSelf)
+      return;
     for(int i=0; i < mainMenuButtons.Length; i++)
     {
       if (mainMenuButtons[i])

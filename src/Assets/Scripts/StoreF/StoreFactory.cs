@@ -8,8 +8,6 @@ public class StoreFactory : MonoSingleton<StoreFactory>
 
 	protected override void Init()
 	{
-		DontDestroyOnLoad(gameObject);
-
 		products = new StorePurchases();
 		products.purchases.AddRange(MonoSingleton<ResourceLoader>.Instance.CachedStorePurchases.purchases.OrderBy(p => p.displayOrder));
 
