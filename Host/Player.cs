@@ -116,13 +116,16 @@ public class Player
 		Frame();
 	}
 
-	// What a player would see: the scene's name, then the active labels' text and sprites' names, by hierarchy.
+	// What a player would see: the scene's name, then the active labels' text and sprites' names, by hierarchy; then what OnGUI drew.
 	public string Show()
 	{
 		StringBuilder sb = new StringBuilder("scene " + Application.loadedLevelName + "\n");
 		foreach (Transform t in UnityEngine.Object.FindObjectsOfType(typeof(Transform)))
 			if (t.parent == null)
 				Show(t, 1, sb);
+		int f = 0;
+		foreach (string s in GUI.lastPass)
+			sb.Append(s.StartsWith("<") ? "  " + f++ + " " : "  ").Append(s).Append('\n');
 		return sb.ToString();
 	}
 

@@ -56,6 +56,9 @@ public static class LoadScene
 		RewardPanel(root);
 		foreach (Type type in new[] { typeof(DynamicLevelPrefabs), typeof(DynamicPickupPrefabs), typeof(ItemMeshes), typeof(UniformRefs), typeof(DynamicSounds), typeof(CBUIManagerMartians), typeof(VungleMartiansManager) })
 			Make.Child(root, type.Name).AddComponent(type);
+		Prefabs.Fill(root);
+		// the vendor SDKs' manager prefabs (placeholders: the stand-ins need no manager object)
+		Make.Add<RequiredPrefabs>(root, "RequiredPrefabs").prefabs = Array.ConvertAll(new[] { "PlayHavenManager", "ChartboostManager", "GPGManager", "EtceteraAndroidManager" }, Engine.NewPrefab);
 	}
 
 	// One RewardItem a day of the shipped DailyRewards; panel is the panel's own object.

@@ -37,6 +37,8 @@ public static class MenuScene
 		menu.levelLocks = new[] { levelLock };
 		menu.mainMenuButtons = new[] { start, settings, store, level2 };
 		menu.achievementDisplays = new[] { Achievements(main, "1"), Achievements(main, "2") };
+		GameObject playGames = Make.Button(main, "PlayGames", null, "ShowGC", null, "").gameObject;
+		playGames.AddComponent<GameCenterButton>().sprite = playGames.GetComponent<UISprite>();
 		return main;
 	}
 

@@ -121,7 +121,7 @@ namespace UnityEngine
 			PlayerPrefs.Forget();
 		}
 
-		static void Each(string message)
+		internal static void Each(string message)
 		{
 			foreach (MonoBehaviour b in behaviours.ToArray())
 				if (b.live && b.started)

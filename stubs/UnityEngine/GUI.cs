@@ -24,7 +24,7 @@ namespace UnityEngine
 
 		public static void Pass()
 		{
-			Engine.SendToAll("OnGUI");
+			Engine.Each("OnGUI");
 			EndPass();
 		}
 

@@ -273,6 +273,7 @@ public class ResourceLoader: MonoSingleton <ResourceLoader>
 	void LoadUserProperties()
 	{
 		var obj = DeserializeFromPrefs( "up_persist" , typeof( UserPropertiesTracker ) );
+		Debug.Log("LOADED " + ((UserPropertiesTracker)obj).StoreOpenedCount + " " + ((UserPropertiesTracker)obj).OnboardingEvents.Count + "\n" + PlayerPrefs.GetString("up_persist").Substring(0,700));
 
 		if( obj != null )
 		{
@@ -322,6 +323,7 @@ public class ResourceLoader: MonoSingleton <ResourceLoader>
 	public void SaveUserProperties()
 	{
 		XMLSerialize("up_persist", CachedUserPropertiesTracker, typeof(UserPropertiesTracker));
+		Debug.Log("SAVEUP " + Environment.StackTrace);
 	}
 
 	public void SaveAppRaterConfiguration()

@@ -148,7 +148,7 @@ public class AnalyticsManager : MonoSingleton<AnalyticsManager>
 
 	public void LogNamedEvent(string eventName, Dictionary<string, string> payload, bool shouldLogFlurry = true) {
 		if(shouldSendEventsToDebug) {
-			Debug.Log("Event: " + eventName);
+			Debug.Log("Event: " + eventName + (payload == null ? "" : " " + string.Join(" ", payload)));
 		}
 		if(shouldLogFlurry) {
 		  LogFlurryEvent(eventName, payload);
@@ -172,8 +172,8 @@ public class AnalyticsManager : MonoSingleton<AnalyticsManager>
 		if(payload != null) {
 		    FlurryAndroid.logEvent(eventName, payload);
         } 
-		
-		FlurryAndroid.logEvent(eventName);
+		else
+			FlurryAndroid.logEvent(eventName);
 	}
 
 	public void LogEvent(string eventName, bool shouldLogFlurry = true) {

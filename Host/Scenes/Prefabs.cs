@@ -1,0 +1,95 @@
+using System;
+using UnityEngine;
+
+// The prefabs the run instantiates, held where the code looks for them (DynamicLevelPrefabs, UniformRefs in "Load"): Gus, the game camera, the stun vignette, the personal best indicator; and the skybox a LevelTheme holds.
+public static class Prefabs
+{
+	public const int GroundLayer = 8;
+
+	public static void Fill(GameObject persistent)
+	{
+		LayerMask.SetLayerName(GroundLayer, "Ground");
+		DynamicLevelPrefabs level = persistent.transform.FindChild("DynamicLevelPrefabs").GetComponent<DynamicLevelPrefabs>();
+		level.gus = Gus();
+		level.gameCamera = GameCamera();
+		level.hudEffect_Stunned = Engine.NewPrefab("StunnedVignette").AddComponent<StunnedVignette>();
+		level.hudEffect_Stunned.texture = level.hudEffect_Stunned.gameObject.AddComponent<GUITexture>();
+		level.personal_best_indicator = Engine.NewPrefab("PersonalBestIndicator");
+		Make.Child(level.personal_best_indicator, "Flag");
+		Make.Label(level.personal_best_indicator, "Sign", "PERSONAL BEST");
+		UniformRefs uniforms = persistent.transform.FindChild("UniformRefs").GetComponent<UniformRefs>();
+		if (uniforms.uniformMaterials.Length == 0)
+			uniforms.uniformMaterials = Array.ConvertAll(Enum.GetNames(typeof(UniformType)), n => new Material { name = "uniform_" + n.ToLower() });
+	}
+
+	// Gus: the controller, his collider and proxy (tagged "Player"), the placeholder animator (Running, Jump, Slide), sounds, head meshes and damage.
+	static GameObject Gus()
+	{
+		GameObject gus = Engine.NewPrefab("Gus");
+		GusPlayerController player = gus.AddComponent<GusPlayerController>();
+		player.controller = gus.AddComponent<CharacterController>();
+		player.groundMask = 1 << GroundLayer;
+		player.jumpHeight = 4f;
+		player.fastForwardSpeed = 0f;
+		player.lookTarget = Make.Child(gus, "LookTarget").transform;
+		player.forwardLookTargetPosition = new Vector3(0f, 1f, 10f);
+		player.forwardHeight = 3f;
+		player.forwardDistance = 6f;
+		player.reverseLookTargetPosition = new Vector3(0f, 1f, -10f);
+		player.reverseHeight = 3f;
+		player.reverseDistance = 7f;
+		GameObject proxy = Make.Child(gus, "CollisionProxy");
+		proxy.tag = "Player";
+		player.collisionProxy = proxy.AddComponent<PlayerCollisionProxy>();
+		player.collisionProxy.capsule = proxy.AddComponent<CapsuleCollider>();
+		player.collisionProxy.capsule.center = Vector3.up;
+		player.collisionProxy.owner = player;
+		GusHeadStyle head = gus.AddComponent<GusHeadStyle>();
+		head.characterMesh = Array.ConvertAll(new[] { "helmet", "gas_mask", "helmet_powerup", "armour_head", "body", "legs" }, n => Make.Add<SkinnedMeshRenderer>(gus, n));
+		Animator anim = gus.AddComponent<Animator>();
+		anim.AddState("Base Layer.Running", 1f, ("ColliderHeight", 2.4f), ("ColliderY", 1f));
+		anim.AddState("Base Layer.Jump", 0.8f, ("ColliderHeight", 1.2f), ("ColliderY", 1.5f));
+		anim.AddState("Base Layer.Slide", 0.8f, ("ColliderHeight", 0.9f), ("ColliderY", 0.45f));
+		anim.AddTransition("Base Layer.Running", "Base Layer.Jump", "jump", "JumpStart");
+		anim.AddTransition("Base Layer.Jump", "Base Layer.Running", null, "JumpEnd");
+		anim.AddTransition("Base Layer.Running", "Base Layer.Slide", "slide", "SlideStart");
+		anim.AddTransition("Base Layer.Slide", "Base Layer.Running", null, "SlideEnd");
+		GusSounds sounds = gus.AddComponent<GusSounds>();
+		sounds.footsteps = new[] { Make.Clip("snd_footstep_1"), Make.Clip("snd_footstep_2") };
+		sounds.jumps = new[] { Make.Clip("snd_jump_1"), Make.Clip("snd_jump_2") };
+		sounds.hits = new[] { Make.Clip("snd_hit_1"), Make.Clip("snd_hit_2") };
+		sounds.stuns = new[] { Make.Clip("snd_stun") };
+		sounds.slide = Make.Clip("snd_slide");
+		sounds.dead = Make.Clip("snd_dead");
+		sounds.breathing = Make.Source(gus, "Breathing", "snd_breathing", true);
+		player.animController = gus.AddComponent<GusAnimationController>();
+		player.animController.anim = anim;
+		player.animController.sounds = sounds;
+		player.playerDamage = gus.AddComponent<PlayerDamage>();
+		player.playerDamage.player = player;
+		player.playerDamage.gusSounds = sounds;
+		return gus;
+	}
+
+	// GameCamera with its "game_cam" Camera and the speed streaks (StreakPulse).
+	static GameCamera GameCamera()
+	{
+		GameCamera camera = Engine.NewPrefab("GameCamera").AddComponent<GameCamera>();
+		camera.hDamp = 5f;
+		camera.rDamp = 0.5f;
+		Camera cam = Make.Add<Camera>(camera.gameObject, "game_cam");
+		cam.tag = "MainCamera";
+		StreakPulse streaks = Make.Add<StreakPulse>(cam.gameObject, "Streaks");
+		streaks.parts = new[] { Make.Child(streaks.gameObject, "streak_1").transform, Make.Child(streaks.gameObject, "streak_2").transform };
+		streaks.pulseScale = 0.1f;
+		streaks.pulseRate1 = streaks.pulseRate2 = 20f;
+		return camera;
+	}
+
+	public static GameObject Skybox(string name)
+	{
+		GameObject sky = Engine.NewPrefab(name);
+		sky.AddComponent<SkyboxFollower>();
+		return sky;
+	}
+}
