@@ -1,4 +1,4 @@
-// Stand-in for the Vungle plugin: video ads can't be had here; init is logged and kept in Calls; its events never fire on their own.
+// Stand-in for the Vungle plugin: video ads can't be had here; init is logged and kept in Calls; its events fire only when raised.
 using System.Collections.Generic;
 
 #pragma warning disable 67
@@ -13,5 +13,12 @@ public static class Vungle
 	public static void init(string androidAppId, string iosAppId)
 	{
 		VendorSDK.Record(Calls, "Vungle", "init " + androidAppId);
+	}
+
+	public static void RaiseAdPlayed(double watched, double length)
+	{
+		if (onAdStartedEvent != null) onAdStartedEvent();
+		if (onAdViewedEvent != null) onAdViewedEvent(watched, length);
+		if (onAdEndedEvent != null) onAdEndedEvent();
 	}
 }

@@ -193,12 +193,12 @@ public class ResourceLoader: MonoSingleton <ResourceLoader>
 		LoadRankXML();
 		LoadDailyRewardsXML();
 		LoadGameVariables();
-		LoadGamplayModifiersXML();
 		LoadAchievementsXML();
 		LoadUserProperties();
 		LoadAchievementProgress();
 		LoadAdConfiguration();
 		LoadAppRaterConfiguration();
+		LoadGamplayModifiersXML();
 	}
 
 	void LoadGameItemsXML()
@@ -273,7 +273,6 @@ public class ResourceLoader: MonoSingleton <ResourceLoader>
 	void LoadUserProperties()
 	{
 		var obj = DeserializeFromPrefs( "up_persist" , typeof( UserPropertiesTracker ) );
-		Debug.Log("LOADED " + ((UserPropertiesTracker)obj).StoreOpenedCount + " " + ((UserPropertiesTracker)obj).OnboardingEvents.Count + "\n" + PlayerPrefs.GetString("up_persist").Substring(0,700));
 
 		if( obj != null )
 		{
@@ -323,7 +322,6 @@ public class ResourceLoader: MonoSingleton <ResourceLoader>
 	public void SaveUserProperties()
 	{
 		XMLSerialize("up_persist", CachedUserPropertiesTracker, typeof(UserPropertiesTracker));
-		Debug.Log("SAVEUP " + Environment.StackTrace);
 	}
 
 	public void SaveAppRaterConfiguration()
