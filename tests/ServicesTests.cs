@@ -17,9 +17,11 @@ public class ServicesTests
 		EtceteraAndroid.Calls.Clear();
 	}
 
+	// A start of the host: a new process, so GameEntry's first load again.
 	static Player Boot(string prefs)
 	{
 		ClearCalls();
+		typeof(GameEntry).GetField("alreadyLoaded", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
 		return StartupJobTests.Boot(prefs);
 	}
 
@@ -125,10 +127,15 @@ public class ServicesTests
 		Assert.InRange(Tracker.TotalSecondsSpentInGame, 13.0, 20.0);
 	}
 
-	// Raised where the game raises them (the run's level, continue and death screens, pause menu), until those scenes run.
+	// Raised where the game raises them (the run's level, continue and death screens, pause menu), until those scenes run;
+	// their static events keep only their initial no-op, as in a new process, so that no earlier test's level or tracker hears them.
 	[Fact]
 	public void ADeathAReviveAndARefusedContinueAreCountedAndTheirOnboardingStepsLoggedOnce()
 	{
+		foreach (Type type in new[] { typeof(GameState), typeof(GameUIController), typeof(InGameUI) })
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				if (field.GetValue(null) is Delegate subscribers)
+					field.SetValue(null, subscribers.GetInvocationList()[0]);
 		Boot(StartupJobTests.NewPrefs());
 		UserPropertiesTracker tracker = Tracker;
 		GameState.NotifyStartGame();
@@ -144,7 +151,7 @@ public class ServicesTests
 		Assert.Equal((120.0, 120), (tracker.TotalDistanceTravelled, tracker.MaxDistanceTravelledInSingleRun));
 		Assert.Equal(new[] { 1, 11, 12 }, tracker.OnboardingEvents.Where(e => e != 0).OrderBy(e => e));
 		string[] calls = FlurryAndroid.Calls.ToArray();
-		Assert.Contains("logEvent Onboarding.PlayerDeath", calls);
+		Assert.Single(calls, call => call == "logEvent Onboarding.PlayerDeath");
 		Assert.Contains("logEvent Onboarding.DeathScreen {step=PurchaseMedkitPressed}", calls);
 		Assert.DoesNotContain("logEvent Onboarding.DeathScreen {step=CloseButtonPressed}", calls);
 		Assert.Contains("logEvent Run.PlayerDeathTypeEvent.LANDMINE {distanceTravelled=120}", calls);

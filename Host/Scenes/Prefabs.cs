@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-// The prefabs the run instantiates, held where the code looks for them (DynamicLevelPrefabs, UniformRefs in "Load"): Gus, the game camera, the stun vignette, the personal best indicator; and the skybox a LevelTheme holds.
+// The prefabs the run instantiates, held where the code looks for them (DynamicLevelPrefabs, UniformRefs in "Load"): Gus, the game camera, the stun vignette, the personal best indicator, placeholder crates (the obstacles issue makes them collectable); and the skybox a LevelTheme holds.
 public static class Prefabs
 {
 	public const int GroundLayer = 8;
@@ -17,6 +17,10 @@ public static class Prefabs
 		level.personal_best_indicator = Engine.NewPrefab("PersonalBestIndicator");
 		Make.Child(level.personal_best_indicator, "Flag");
 		Make.Label(level.personal_best_indicator, "Sign", "PERSONAL BEST");
+		DynamicPickupPrefabs pickups = persistent.transform.FindChild("DynamicPickupPrefabs").GetComponent<DynamicPickupPrefabs>();
+		pickups.pickup_Armor = Engine.NewPrefab("crate_armour");
+		pickups.pickup_RationCard = Engine.NewPrefab("crate_rations");
+		pickups.pickup_LivingMetal = Engine.NewPrefab("crate_livingmetal");
 		UniformRefs uniforms = persistent.transform.FindChild("UniformRefs").GetComponent<UniformRefs>();
 		if (uniforms.uniformMaterials.Length == 0)
 			uniforms.uniformMaterials = Array.ConvertAll(Enum.GetNames(typeof(UniformType)), n => new Material { name = "uniform_" + n.ToLower() });

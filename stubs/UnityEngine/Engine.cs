@@ -437,7 +437,7 @@ namespace UnityEngine
 					behaviours.Remove((MonoBehaviour)part);
 				}
 			}
-			if (c != null)
+			if (!ReferenceEquals(c, null))
 				c.go.components.Remove(c);
 			else {
 				if (g.transform.parentT != null)
