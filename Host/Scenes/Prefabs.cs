@@ -1,7 +1,9 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
-// The prefabs the run instantiates, held where the code looks for them (DynamicLevelPrefabs, UniformRefs in "Load"): Gus, the game camera, the stun vignette, the personal best indicator, placeholder crates (the obstacles issue makes them collectable); and the skybox a LevelTheme holds.
+// The prefabs the run instantiates, put where the code looks for them (DynamicLevelPrefabs, DynamicPickupPrefabs in "Load"):
+// Gus, the game camera, the stun vignette, the personal best indicator, bare crates; and the skybox a LevelTheme holds.
 public static class Prefabs
 {
 	public const int GroundLayer = 8;
@@ -21,9 +23,6 @@ public static class Prefabs
 		pickups.pickup_Armor = Engine.NewPrefab("crate_armour");
 		pickups.pickup_RationCard = Engine.NewPrefab("crate_rations");
 		pickups.pickup_LivingMetal = Engine.NewPrefab("crate_livingmetal");
-		UniformRefs uniforms = persistent.transform.FindChild("UniformRefs").GetComponent<UniformRefs>();
-		if (uniforms.uniformMaterials.Length == 0)
-			uniforms.uniformMaterials = Array.ConvertAll(Enum.GetNames(typeof(UniformType)), n => new Material { name = "uniform_" + n.ToLower() });
 	}
 
 	// Gus: the controller, his collider and proxy (tagged "Player"), the placeholder animator (Running, Jump, Slide), sounds, head meshes and damage.
@@ -72,6 +71,7 @@ public static class Prefabs
 		player.playerDamage = gus.AddComponent<PlayerDamage>();
 		player.playerDamage.player = player;
 		player.playerDamage.gusSounds = sounds;
+		gus.AddComponent<GusView>().label = gus.AddComponent<UILabel>();
 		return gus;
 	}
 
@@ -88,6 +88,20 @@ public static class Prefabs
 		streaks.pulseScale = 0.1f;
 		streaks.pulseRate1 = streaks.pulseRate2 = 20f;
 		return camera;
+	}
+
+	// The host's view of Gus on screen, for `show`: his lane (x), height (y), way run (z) and action.
+	public class GusView : MonoBehaviour
+	{
+		public UILabel label;
+
+		void LateUpdate()
+		{
+			GusAnimationController anim = GetComponent<GusAnimationController>();
+			Vector3 p = transform.position;
+			Func<float, float> round = v => (float)Math.Round(v, 1) + 0f;
+			label.text = string.Format(CultureInfo.InvariantCulture, "x {0} y {1} z {2}{3}", round(p.x), round(p.y), round(p.z), anim.isJumping ? " jumping" : anim.isSliding ? " sliding" : "");
+		}
 	}
 
 	public static GameObject Skybox(string name)

@@ -17,6 +17,7 @@ namespace UnityEngine
 	{
 		readonly Keyframe[] keys;
 
+		AnimationCurve() : this(null) { }
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
 
 		public float Evaluate(float time)
