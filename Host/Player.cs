@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 // Plays the Unity player's part: loads scenes by name, runs frames of 1/60 s and applies the player's typed commands.
@@ -47,14 +48,15 @@ public class Player
 				if (a.Length < 2)
 					Release();
 				else
-					Touch(F(a[0]), F(a[1]));
+					Touch(Array.ConvertAll(a, F));
 				break;
 			case "swipe": Swipe(rest); break;
 			case "tilt": Input.acceleration = new Vector3(F(a[0]), F(a[1]), F(a[2])); break;
 			case "gui":
-				GUI.PressButton(rest);
+				Match m = Regex.Match(rest, @"^(.*?)(?: #(\d+))?$");
+				GUI.PressButton(m.Groups[1].Value, m.Groups[2].Success ? int.Parse(m.Groups[2].Value) : 1);
 				Frame();
-				return GUI.lastPass.Contains("[" + rest + "]") ? "" : "no GUI button: " + rest + "\n";
+				return GUI.lastPass.Contains("[" + m.Groups[1].Value + "]") ? "" : "no GUI button: " + rest + "\n";
 			case "type":
 				GUILayout.TypeInto(int.Parse(a[0]), rest.Substring(a[0].Length).Trim());
 				Frame();
@@ -86,18 +88,26 @@ public class Player
 		return "";
 	}
 
-	void Touch(float x, float y)
+	// Fingers at X Y pairs (the first one moving if held); the first is also the mouse, as Unity simulates it from touches.
+	void Touch(params float[] xy)
 	{
-		Vector2 at = new Vector2(x, y);
-		Input.SetTouches(new UnityEngine.Touch(at, touching ? at - touchAt : Vector2.zero));
-		touchAt = at;
+		UnityEngine.Touch[] fingers = new UnityEngine.Touch[xy.Length / 2];
+		for (int i = fingers.Length - 1; i >= 0; i--) {
+			Vector2 at = new Vector2(xy[2 * i], xy[2 * i + 1]);
+			fingers[i] = new UnityEngine.Touch(at, touching && i == 0 ? at - touchAt : Vector2.zero);
+		}
+		Input.SetTouches(fingers);
+		touchAt = fingers[0].position;
 		touching = true;
+		Input.mousePosition = touchAt;
+		Input.SetMouseButton(0, true);
 	}
 
 	void Release()
 	{
 		Input.SetTouches();
 		touching = false;
+		Input.SetMouseButton(0, false);
 	}
 
 	// A quick one-finger drag of 200 pixels from the middle of the screen.
@@ -116,7 +126,7 @@ public class Player
 		Frame();
 	}
 
-	// What a player would see: the scene's name, then the active labels' text and sprites' names, by hierarchy; then what OnGUI drew.
+	// What a player would see: the scene's name, then the active labels' text and sprites' names, by hierarchy (not under a faded-out panel); then what OnGUI drew.
 	public string Show()
 	{
 		StringBuilder sb = new StringBuilder("scene " + Application.loadedLevelName + "\n");
@@ -131,7 +141,8 @@ public class Player
 
 	static bool Show(Transform t, int depth, StringBuilder sb)
 	{
-		if (!t.gameObject.activeInHierarchy)
+		UIPanel panel = t.GetComponent<UIPanel>();
+		if (!t.gameObject.activeInHierarchy || panel != null && panel.alpha == 0f)
 			return false;
 		UILabel label = t.GetComponent<UILabel>();
 		UISprite sprite = t.GetComponent<UISprite>();

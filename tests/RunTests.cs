@@ -12,16 +12,16 @@ public class RunTests
 	static GusPlayerController Gus { get { return ResourceLoader.Instance.TransientData.playerControllerScript; } }
 
 	// Engine.Reset destroys without OnDestroy: the handlers of earlier tests' objects are dropped from the game's static events.
-	static void Forget()
+	internal static void Forget()
 	{
-		foreach (Type t in typeof(GameState).Assembly.GetTypes())
+		foreach (Type t in typeof(GameState).Assembly.GetTypes().Concat(typeof(TwitterManager).Assembly.GetTypes()))
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
 				if (typeof(Delegate).IsAssignableFrom(f.FieldType) && !t.ContainsGenericParameters && f.GetValue(null) is Delegate d)
 					f.SetValue(null, d.GetInvocationList().Where(h => !(h.Target is UnityEngine.Object o) || o).Aggregate((Delegate)null, Delegate.Combine));
 	}
 
 	// Boots a new install (past the control selection) with the given settings; the objects and input of earlier tests are gone.
-	static Player Boot(bool tutorials = false, int input = 1)
+	internal static Player Boot(bool tutorials = false, int input = 1)
 	{
 		Player player = StartupJobTests.Boot(StartupJobTests.NewPrefs());
 		Forget();
@@ -35,7 +35,7 @@ public class RunTests
 	}
 
 	// Start, the intro skipped once it offers it, and (but in the tutorial) no boost: Gus runs.
-	static Player Start(Player player, bool boost = true)
+	internal static Player Start(Player player, bool boost = true)
 	{
 		player.Run("click Start");
 		player.Wait(5f);
@@ -234,7 +234,7 @@ public class RunTests
 	}
 
 	// The engine with the game's data loaded and the cluster packages registered, no scene.
-	static void Data()
+	internal static void Data()
 	{
 		Engine.Reset();
 		PlayerPrefs.FilePath = StartupJobTests.NewPrefs();

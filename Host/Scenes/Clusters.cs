@@ -1,7 +1,8 @@
 using System;
 using UnityEngine;
 
-// The cluster package scenes: each a root named as its scene with a ClusterSequence (exitOptions: the packages that may follow) and its cluster prefabs.
+// The cluster package scenes: each a root named as its scene with a ClusterSequence (exitOptions: the packages that may follow) and its cluster prefabs
+// (their obstacles: Obstacles.cs).
 public static class Clusters
 {
 	public const float Length = 20f;
@@ -18,21 +19,21 @@ public static class Clusters
 			() => Cluster("start_trench", ClusterObjectEvents.SPAWN_CLUSTER),
 			() => Cluster("start_record", ClusterObjectEvents.RECORD_DISTANCE));
 		Package("Level_1_Trenches", true, new[] { "Level_1_NoMansLand" },
-			() => Cluster("trench_a", ClusterObjectEvents.SPAWN_CLUSTER),
-			() => Cluster("trench_b", ClusterObjectEvents.SPAWN_CLUSTER),
-			() => Cluster("trench_c", ClusterObjectEvents.SPAWN_CLUSTER));
+			() => Obstacles.TrenchA(Cluster("trench_a", ClusterObjectEvents.SPAWN_CLUSTER)),
+			() => Obstacles.TrenchB(Cluster("trench_b", ClusterObjectEvents.SPAWN_CLUSTER)),
+			() => Obstacles.TrenchC(Cluster("trench_c", ClusterObjectEvents.SPAWN_CLUSTER)));
 		Package("Level_1_NoMansLand", true, new[] { "Level_1_Trenches" },
-			() => Cluster("nomansland_a", ClusterObjectEvents.SPAWN_CLUSTER),
-			() => Cluster("nomansland_b", ClusterObjectEvents.SPAWN_CLUSTER));
+			() => Obstacles.NoMansLandA(Cluster("nomansland_a", ClusterObjectEvents.SPAWN_CLUSTER)),
+			() => Obstacles.NoMansLandB(Cluster("nomansland_b", ClusterObjectEvents.SPAWN_CLUSTER)));
 		Package("Level_2_Start", false, new[] { "Level_2_Forest" },
 			() => Cluster("forest_start", ClusterObjectEvents.SPAWN_CLUSTER),
 			() => Cluster("forest_record", ClusterObjectEvents.RECORD_DISTANCE));
 		Package("Level_2_Forest", true, new[] { "Level_2_Chase" },
-			() => Cluster("forest_a", ClusterObjectEvents.SPAWN_CLUSTER),
-			() => Cluster("forest_b", ClusterObjectEvents.SPAWN_CLUSTER));
+			() => Obstacles.ForestA(Cluster("forest_a", ClusterObjectEvents.SPAWN_CLUSTER)),
+			() => Obstacles.ForestB(Cluster("forest_b", ClusterObjectEvents.SPAWN_CLUSTER)));
 		Package("Level_2_Chase", true, new[] { "Level_2_Forest" },
-			() => Cluster("chase_a", ClusterObjectEvents.SPAWN_CLUSTER),
-			() => Cluster("chase_b", ClusterObjectEvents.SPAWN_CLUSTER));
+			() => Obstacles.ChaseA(Cluster("chase_a", ClusterObjectEvents.SPAWN_CLUSTER)),
+			() => Obstacles.ChaseB(Cluster("chase_b", ClusterObjectEvents.SPAWN_CLUSTER)));
 	}
 
 	// A package scene: its clusters in order on the spawn stack; a fixed one refills with the same order, a random one with 4 to 6 random clusters.
@@ -50,7 +51,7 @@ public static class Clusters
 		});
 	}
 
-	// A cluster prefab: 20 m of ground (20 m wide) on the ground layer, connectors at both ends, the player's spawn, crate nodes,
+	// A cluster prefab: 20 m of ground (20 m wide) on the ground layer, connectors at both ends, the player's spawn, crate nodes in the centre lane,
 	// its ClusterTrigger half way along, and a TutorialEventMessage trigger for each tutorial before it.
 	public static ClusterObject Cluster(string name, ClusterObjectEvents trigger, params TutorialType[] tutorials)
 	{
@@ -68,11 +69,12 @@ public static class Clusters
 		cluster.spawnNodes = new Transform[3];
 		for (int i = 0; i < 3; i++) {
 			cluster.spawnNodes[i] = Make.Child(root, "spawnNode_" + (i + 1)).transform;
-			cluster.spawnNodes[i].localPosition = new Vector3(3f * (i - 1), 0f, 6f + 4f * i);
+			cluster.spawnNodes[i].localPosition = new Vector3(0f, 0f, 4f + 5f * i);
 		}
 		Trigger(root, trigger.ToString(), Length / 2f).AddComponent<ClusterTrigger>().triggerType = trigger;
 		for (int i = 0; i < tutorials.Length; i++)
 			Trigger(root, "tutorial_" + tutorials[i], 4f + 4f * i).AddComponent<TutorialEventMessage>().tutorialType = tutorials[i];
+		Dressing.Cluster(cluster);
 		return cluster;
 	}
 

@@ -11,17 +11,19 @@ public static class GameEndlessScene
 		ui.levelController.gameUIController = ui;
 		InGameUI game = InGame(root, ui);
 		ui.inGameUI = game.gameObject;
-		GameObject cantPowerup = Placeholder(root, "cantPowerup", "NOT ENOUGH RATION CARDS"), cantContinue = Placeholder(root, "cantContinue", "NOT ENOUGH LIVING METAL");
+		GameObject cantPowerup = NotEnough(root, "cantPowerup", "NOT ENOUGH RATION CARDS", "SwitchToPowerup"), cantContinue = NotEnough(root, "cantContinue", "NOT ENOUGH LIVING METAL", "SwitchToContinue");
 		ui.boostPanel1 = Panel(root, "BoostPanel1", game, cantPowerup, cantContinue, false, false, 0, 1, 2, 4);
 		ui.boostPanel2 = Panel(root, "BoostPanel2", game, cantPowerup, cantContinue, false, true, 0, 1, 2, 4);
 		ui.continueScreen1 = Panel(root, "ContinueScreen1", game, cantPowerup, cantContinue, true, false, 3);
 		ui.continueScreen2 = Panel(root, "ContinueScreen2", game, cantPowerup, cantContinue, true, true, 3);
 		ui.powerupManager = ui.boostPanel1.GetComponent<PowerupManager>();
-		ui.stageEnd = Placeholder(root, "StageEnd", null);
-		ui.store = Placeholder(root, "Store", null);
+		ui.TheStore = StoreScreen.Build(root.transform).GetComponent<StoreController>();
+		ui.store = ui.TheStore.gameObject;
 		ui.offerWall = Placeholder(root, "OfferWall", null);
 		ui.blackBackground = game.blackBackground = Make.Add<UITexture>(root, "BlackBackground").gameObject;
 		ui.blackBackground.SetActive(false);
+		ui.stageEnd = StageEndScreen.Build(root, ui);
+		Dressing.GameEndless(root);
 	}
 
 	static GameObject Placeholder(GameObject root, string name, string text)
@@ -30,6 +32,15 @@ public static class GameEndlessScene
 		if (text != null)
 			Make.Label(screen, "Message", text);
 		screen.SetActive(false);
+		return screen;
+	}
+
+	// A not-enough screen: its store button (OnButtonStore; closing the store returns to the panel) and its way back to the panel.
+	static GameObject NotEnough(GameObject root, string name, string text, string back)
+	{
+		GameObject screen = Placeholder(root, name, text);
+		Make.Button(screen, "OpenStore", root, "OnButtonStore", "STORE");
+		Make.Button(screen, "Back", root, back, "BACK");
 		return screen;
 	}
 
@@ -56,6 +67,7 @@ public static class GameEndlessScene
 		Make.Button(game.pauseScreen, "Resume", go, "OnButtonResume", "RESUME");
 		Make.Button(game.pauseScreen, "MainMenu", go, "OnButtonMainMenu", "MAIN MENU");
 		Make.Button(game.pauseScreen, "Info", go, "OnInfoOpen", "INFO");
+		StageEndScreen.PauseAchievements(game.pauseScreen);
 		PauseController pause = go.AddComponent<PauseController>();
 		pause.pauseScreen = game.pauseScreen;
 		pause.infoScreen = Make.Child(go, "InfoScreen");

@@ -15,7 +15,7 @@ public static class LoadScene
 			Persistent();
 	}
 
-	static void Overlay()
+	public static void Overlay()
 	{
 		GameObject root = new GameObject("LoadingOverlay");
 		root.AddComponent<DontDestroy>();
@@ -41,11 +41,11 @@ public static class LoadScene
 		return tween;
 	}
 
-	static void Persistent()
+	public static void Persistent()
 	{
 		GameObject root = new GameObject("Persistent");
 		root.AddComponent<DontDestroy>();
-		Make.Add<ResourceLoader>(root, "ResourceLoader");
+		Ads(Make.Add<ResourceLoader>(root, "ResourceLoader").CachedAdConfiguration);
 		Make.Set(Make.Add<AnalyticsManager>(root, "AnalyticsManager"), "appStore", AppStoresEnum.amazon);
 		Make.Add<AchievementsManager>(root, "AchievementsManager");
 		PersistentMusic music = Make.Add<PersistentMusic>(root, "PersistentMusic");
@@ -57,8 +57,16 @@ public static class LoadScene
 		foreach (Type type in new[] { typeof(DynamicLevelPrefabs), typeof(DynamicPickupPrefabs), typeof(ItemMeshes), typeof(UniformRefs), typeof(DynamicSounds), typeof(CBUIManagerMartians), typeof(VungleMartiansManager) })
 			Make.Child(root, type.Name).AddComponent(type);
 		Prefabs.Fill(root);
+		Dressing.Persistent(root);
 		// the vendor SDKs' manager prefabs (placeholders: the stand-ins need no manager object)
 		Make.Add<RequiredPrefabs>(root, "RequiredPrefabs").prefabs = Array.ConvertAll(new[] { "PlayHavenManager", "ChartboostManager", "GPGManager", "EtceteraAndroidManager" }, Engine.NewPrefab);
+	}
+
+	// The inspector's ad settings (kept until the first save; then the saved ones): every interstitial placement on, one ad every second check.
+	static void Ads(AdConfiguration ads)
+	{
+		ads.MainMenu = ads.GameEnd = ads.GameEndRetry = ads.GameEndOpenStore = true;
+		ads.AdDelay = 2;
 	}
 
 	// One RewardItem a day of the shipped DailyRewards; panel is the panel's own object.

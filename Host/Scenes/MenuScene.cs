@@ -17,6 +17,7 @@ public static class MenuScene
 		Options(menu.selectControls, menu.selectControls, menu);
 		Make.Button(menu.selectControls, "Continue", menu.selectControls, "OnButtonMenu", "CONTINUE");
 		menu.screens = new[] { menu.mainMenu, menu.settings, menu.store, menu.selectControls };
+		Dressing.Menu(root);
 	}
 
 	static GameObject MainMenu(GameObject root, MenuController menu)

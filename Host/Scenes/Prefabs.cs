@@ -3,7 +3,7 @@ using System.Globalization;
 using UnityEngine;
 
 // The prefabs the run instantiates, put where the code looks for them (DynamicLevelPrefabs, DynamicPickupPrefabs in "Load"):
-// Gus, the game camera, the stun vignette, the personal best indicator, bare crates; and the skybox a LevelTheme holds.
+// Gus, the game camera, the stun vignette, the personal best indicator, the crates and powerup attachments, DynamicSounds' clips; and the skybox a LevelTheme holds.
 public static class Prefabs
 {
 	public const int GroundLayer = 8;
@@ -20,12 +20,44 @@ public static class Prefabs
 		Make.Child(level.personal_best_indicator, "Flag");
 		Make.Label(level.personal_best_indicator, "Sign", "PERSONAL BEST");
 		DynamicPickupPrefabs pickups = persistent.transform.FindChild("DynamicPickupPrefabs").GetComponent<DynamicPickupPrefabs>();
-		pickups.pickup_Armor = Engine.NewPrefab("crate_armour");
-		pickups.pickup_RationCard = Engine.NewPrefab("crate_rations");
-		pickups.pickup_LivingMetal = Engine.NewPrefab("crate_livingmetal");
+		pickups.pickup_Armor = Crate("crate_armour");
+		pickups.pickup_RationCard = Crate("crate_rations");
+		pickups.pickup_LivingMetal = Crate("crate_livingmetal");
+		pickups.attachment_armor = Attachment("armour");
+		pickups.attachment_helmet_forward = Attachment("helmet_forward");
+		pickups.attachment_helmet_reverse = Attachment("helmet_reverse");
+		pickups.attachment_compass = Attachment("compass");
+		pickups.attachment_fieldguide = Attachment("fieldguide");
+		DynamicSounds sounds = persistent.transform.FindChild("DynamicSounds").GetComponent<DynamicSounds>();
+		sounds.compassEffect = Make.Clip("snd_compass");
+		sounds.armourEffect = Make.Clip("snd_armour");
+		sounds.helmetEffect = Make.Clip("snd_helmet");
 	}
 
-	// Gus: the controller, his collider and proxy (tagged "Player"), the placeholder animator (Running, Jump, Slide), sounds, head meshes and damage.
+	// A crate: the trigger Gus runs into (MutatorPowerupSpawner adds the PowerupPickup that collects it) and its Marker.
+	static GameObject Crate(string name)
+	{
+		GameObject crate = Engine.NewPrefab(name);
+		SphereCollider sphere = crate.AddComponent<SphereCollider>();
+		sphere.isTrigger = true;
+		sphere.radius = 1f;
+		sphere.center = new Vector3(0f, 0.5f, 0f);
+		crate.AddComponent<Obstacles.Marker>().label = crate.AddComponent<UILabel>();
+		return crate;
+	}
+
+	// A powerup's glow on Gus (its material pulses); the helmets' rings turn with a PowerupRingAnimator1.
+	static GameObject Attachment(string name)
+	{
+		GameObject fx = Engine.NewPrefab("attachment_" + name);
+		fx.AddComponent<MeshRenderer>();
+		fx.AddComponent<UISprite>().spriteName = "fx_" + name;
+		if (name.StartsWith("helmet"))
+			fx.AddComponent<PowerupRingAnimator1>().rings = new[] { Make.Child(fx, "ring_1"), Make.Child(fx, "ring_2") };
+		return fx;
+	}
+
+	// Gus: the controller, his collider and proxy (tagged "Player"), the tree_collider that smashes trees, the placeholder animator (Running, Jump, Slide), sounds, head meshes and damage.
 	static GameObject Gus()
 	{
 		GameObject gus = Engine.NewPrefab("Gus");
@@ -47,6 +79,10 @@ public static class Prefabs
 		player.collisionProxy.capsule = proxy.AddComponent<CapsuleCollider>();
 		player.collisionProxy.capsule.center = Vector3.up;
 		player.collisionProxy.owner = player;
+		BoxCollider tree = Make.Add<BoxCollider>(gus, "tree_collider");
+		tree.center = Vector3.up;
+		tree.size = new Vector3(0.6f, 1f, 0.6f);
+		tree.gameObject.AddComponent<Rigidbody>().isKinematic = true;
 		GusHeadStyle head = gus.AddComponent<GusHeadStyle>();
 		head.characterMesh = Array.ConvertAll(new[] { "helmet", "gas_mask", "helmet_powerup", "armour_head", "body", "legs" }, n => Make.Add<SkinnedMeshRenderer>(gus, n));
 		Animator anim = gus.AddComponent<Animator>();
@@ -90,17 +126,41 @@ public static class Prefabs
 		return camera;
 	}
 
-	// The host's view of Gus on screen, for `show`: his lane (x), height (y), way run (z) and action.
+	// The host's view of Gus on screen, for `show`: his lane (x), height (y), way run (z), action and state, what the camera and vignette do;
+	// and what he hears while he is about (but the UI's clicks), logged as `sound NAME`.
 	public class GusView : MonoBehaviour
 	{
 		public UILabel label;
 
+		void OnEnable() { AudioSource.Played += Heard; }
+
+		void OnDisable() { AudioSource.Played -= Heard; }
+
+		void Heard(AudioClip clip)
+		{
+			if (clip != null && !clip.name.StartsWith("snd_ui"))
+				Console.WriteLine("sound " + clip.name);
+		}
+
 		void LateUpdate()
 		{
 			GusAnimationController anim = GetComponent<GusAnimationController>();
+			PlayerDamage damage = GetComponent<PlayerDamage>();
+			GusHeadType head = GetComponent<GusHeadStyle>().curHead;
+			GameCamera cam = FindObjectOfType(typeof(GameCamera)) as GameCamera;
+			TransientGameVars run = ResourceLoader.Instance.TransientData;
 			Vector3 p = transform.position;
 			Func<float, float> round = v => (float)Math.Round(v, 1) + 0f;
-			label.text = string.Format(CultureInfo.InvariantCulture, "x {0} y {1} z {2}{3}", round(p.x), round(p.y), round(p.z), anim.isJumping ? " jumping" : anim.isSliding ? " sliding" : "");
+			string state = anim.isJumping ? " jumping" : anim.isSliding ? " sliding" : "";
+			state += anim.isDead ? " dead" : damage.stunAnimationTime > 0f ? " stunned" : "";
+			state += damage.effect_stun != null && damage.effect_stun.texture.enabled ? " vignette" : "";
+			state += cam != null && cam.shakeTimer > 0f ? " shake" : "";
+			state += cam != null && cam.bDeathCam ? " deathcam" : "";
+			state += run.godMode ? " protected" : "";
+			state += run.INVINCIBLE ? " invincible" : "";
+			state += damage.stunPreventionCount > 0 ? " shield " + damage.stunPreventionCount : "";
+			state += head != GusHeadType.GAS_MASK ? " head " + head.ToString().ToLower() : "";
+			label.text = string.Format(CultureInfo.InvariantCulture, "x {0} y {1} z {2}{3}", round(p.x), round(p.y), round(p.z), state);
 		}
 	}
 

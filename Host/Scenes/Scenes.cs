@@ -15,5 +15,6 @@ public static class Scenes
 		Engine.RegisterScene("Level_1", LevelScenes.Level1);
 		Engine.RegisterScene("Level_2", LevelScenes.Level2);
 		Clusters.Register();
+		DebugScenes.Register();
 	}
 }

@@ -160,7 +160,7 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		class State { public int hash; public float length; public (string name, float value)[] floats; }
+		class State { public int hash; public float length; public (string name, float value)[] floats; public AnimationClip clip; public string blend; }
 		class Transition { public State from, to; public string parameter; public int hash; }
 
 		readonly Dictionary<string, State> states = new Dictionary<string, State>();
@@ -198,6 +198,13 @@ namespace UnityEngine
 			State s = new State { hash = StringToHash(name), length = length, floats = floats };
 			states[name] = s;
 			if (current == null) Enter(s);
+		}
+
+		// The state's clip, weighted by a float parameter (an idle pose at 0): its events fire on the animated object, looping, while that is over half.
+		public void SetClip(string state, AnimationClip clip, string blendParameter)
+		{
+			states[state].clip = clip;
+			states[state].blend = blendParameter;
 		}
 
 		public void AddTransition(string from, string to, string boolParameter, string name)
@@ -240,11 +247,17 @@ namespace UnityEngine
 				return;
 			}
 			stateTime += dt;
+			AnimationClip c = current.clip;
+			if (c != null && c.length > 0f && GetFloat(current.blend) > 0.5f)
+				foreach (AnimationEvent e in c.events)
+					for (float at = e.time + c.length * (float)System.Math.Floor((stateTime - dt) / c.length); at <= stateTime; at += c.length)
+						if (at > stateTime - dt && gameObject.activeInHierarchy) gameObject.SendMessage(e.functionName, null, SendMessageOptions.DontRequireReceiver);
 			foreach (Transition t in transitions)
 				if (t.from == current && (t.parameter != null ? GetBool(t.parameter) : stateTime >= current.length))
 				{
 					active = t;
 					blend = 0f;
+					if (transitionDuration <= 0f) { Enter(t.to); active = null; }
 					break;
 				}
 		}

@@ -14,13 +14,14 @@ namespace UnityEngine
 
 	public static class GUI
 	{
-		static readonly List<string> presses = new List<string>();
+		static readonly List<(string text, int nth)> presses = new List<(string, int)>();
 		static List<string> drawing = new List<string>();
 		internal static int field;
 
 		public static IList<string> lastPass { get; private set; } = new List<string>();
 
-		public static void PressButton(string text) { presses.Add(text); }
+		// Presses the nth button drawn with text (buttons may share a text).
+		public static void PressButton(string text, int nth = 1) { presses.Add((text, nth)); }
 
 		public static void Pass()
 		{
@@ -38,10 +39,17 @@ namespace UnityEngine
 
 		public static bool Button(Rect position, string text) { return DrawButton(text); }
 
+		// Pressed by its text without spaces at its ends (a typed command can't end in one).
 		internal static bool DrawButton(string text)
 		{
+			text = text.Trim();
 			drawing.Add("[" + text + "]");
-			return presses.Remove(text);
+			int i = presses.FindIndex(p => p.text == text);
+			if (i < 0) return false;
+			presses[i] = (text, presses[i].nth - 1);
+			if (presses[i].nth > 0) return false;
+			presses.RemoveAt(i);
+			return true;
 		}
 
 		internal static void Draw(string text) { drawing.Add(text); }

@@ -15,8 +15,10 @@ namespace UnityEngine
 		internal Vector3 min { get { return center - size * 0.5f; } }
 		internal Vector3 max { get { return center + size * 0.5f; } }
 
+		// A collider scaled to nothing touches nothing.
 		internal bool Overlaps(Bounds o)
 		{
+			if (size == Vector3.zero || o.size == Vector3.zero) return false;
 			Vector3 a = min, b = max, c = o.min, d = o.max;
 			return a.x <= d.x && c.x <= b.x && a.y <= d.y && c.y <= b.y && a.z <= d.z && c.z <= b.z;
 		}
@@ -227,6 +229,7 @@ namespace UnityEngine
 				if (r.isKinematic || !r) continue;
 				if (r.useGravity) r.velocity = r.velocity + gravity * dt;
 				r.position = r.position + r.velocity * dt;
+				Rest(r);
 			}
 			List<Collider> live = Live();
 			List<Collider> bodies = live.FindAll(c => c.Body(true));
@@ -249,6 +252,21 @@ namespace UnityEngine
 			foreach (var pair in contacts)
 				if (!now.Contains(pair) && (pair.Item1.isTrigger || pair.Item2.isTrigger)) Contact(pair.Item1, pair.Item2, "OnTriggerExit", false);
 			contacts = now;
+		}
+
+		// A falling body's solid collider stands on the top of a solid collider it sank into this step, as Unity's contacts hold it.
+		static void Rest(Rigidbody r)
+		{
+			Collider me = r.GetComponent<Collider>();
+			if (me == null || !me.live || me.isTrigger || r.velocity.y > 0f) return;
+			foreach (Collider c in Live())
+			{
+				Bounds b = me.bounds, o = c.bounds;
+				float sink = o.max.y - b.min.y;
+				if (c.isTrigger || me.Related(c) || b.min.x >= o.max.x || o.min.x >= b.max.x || b.min.z >= o.max.z || o.min.z >= b.max.z || sink <= 0f || sink > 0.01f - r.velocity.y * Time.deltaTime) continue;
+				r.position = r.position + Vector3.up * sink;
+				r.velocity = new Vector3(r.velocity.x, 0f, r.velocity.z);
+			}
 		}
 
 		static void Contact(Collider a, Collider b, string message, bool collision)

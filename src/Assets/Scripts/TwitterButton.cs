@@ -102,4 +102,9 @@ public class TwitterButton : MonoBehaviour
 		TwitterManager.tweetSheetCompletedEvent -= tweetSheetSuccessHandler; 	
 	}
 
+	void OnDestroy()
+	{
+		KillTwitter();
+	}
+
 }

@@ -1,4 +1,5 @@
-// Stand-in for the Prime31 Facebook plugin: Facebook can't be reached here; calls are logged and kept in Calls, and no session opens nor share succeeds unless raised.
+// Stand-in for the Prime31 Facebook plugin: Facebook can't be reached here; calls are logged and kept in Calls; login opens a session
+// and the share dialog shares, each answered on a later frame.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -17,11 +18,13 @@ public static class FacebookAndroid
 	public static void login()
 	{
 		VendorSDK.Record(Calls, "Facebook", "login");
+		VendorSDK.Later(FacebookManager.RaiseSessionOpened);
 	}
 
 	public static void showFacebookShareDialog(Dictionary<string, object> parameters)
 	{
 		VendorSDK.Record(Calls, "Facebook", "showFacebookShareDialog {" + string.Join(", ", parameters.Select(p => p.Key + "=" + p.Value)) + "}");
+		VendorSDK.Later(() => FacebookManager.RaiseShareDialogSucceeded(parameters));
 	}
 }
 

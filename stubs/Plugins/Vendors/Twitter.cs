@@ -1,4 +1,5 @@
-// Stand-in for the Prime31 Twitter plugin: Twitter can't be reached here; calls are logged and kept in Calls, and no login or tweet succeeds unless raised.
+// Stand-in for the Prime31 Twitter plugin: Twitter can't be reached here; calls are logged and kept in Calls; the login dialog logs the player in
+// and a status update is posted, each answered on a later frame.
 using System.Collections.Generic;
 
 #pragma warning disable 67
@@ -17,11 +18,13 @@ public static class TwitterAndroid
 	public static void showLoginDialog()
 	{
 		VendorSDK.Record(Calls, "Twitter", "showLoginDialog");
+		VendorSDK.Later(() => TwitterManager.RaiseLoginSucceeded("player"));
 	}
 
 	public static void postStatusUpdate(string status)
 	{
 		VendorSDK.Record(Calls, "Twitter", "postStatusUpdate " + status);
+		VendorSDK.Later(() => TwitterManager.RaiseRequestDidFinish(status));
 	}
 }
 

@@ -306,7 +306,7 @@ public class StageCompleteController : MonoBehaviour
         displayLevel++;
         labelPlayerLevel.text = displayLevel.ToString();
         configureRankIcons(displayLevel);
-        int bonusAmmount = playerLevels.levels[playerLevel - 1].rewardLM;
+        int bonusAmmount = playerLevels.levels[displayLevel - 1].rewardLM;
         pVars.LivingMetal += bonusAmmount;
         UpdateLMEarnt(bonusAmmount);
         currencyDisplay.addLM(bonusAmmount);
@@ -392,7 +392,9 @@ public class StageCompleteController : MonoBehaviour
     }
     public void ContinueFromUnlock()
     {
-        ProcessUnlocks();
+        if(!socialShareRewardReceived)
+            ProcessUnlocks();
+        socialShareRewardReceived = false;
     }
     public void XPComplete()
     {
@@ -663,7 +665,6 @@ public class StageCompleteController : MonoBehaviour
     }
     void showSocialShareReward()
     {
-        socialShareRewardReceived = false;
         currencyDisplay.addLM(ResourceLoader.Instance.CachedSocialText.LivingMetalRewardQuantity);
         unlockScreen.GetComponent<ItemUnlock>().SetLM(ResourceLoader.Instance.CachedSocialText.LivingMetalRewardQuantity);
         unlockScreen.SetActive(true);

@@ -19,6 +19,10 @@ public class MartiansFacebookShare : MonoBehaviour {
 		
 	}
 
+	void OnDestroy () {
+		FacebookManager.shareDialogSucceededEvent -= HandleshareDialogSucceededEvent;
+	}
+
 	void OnFacebookShare () {
 		Debug.Log ("FACEBOOK SHARE START");
 		

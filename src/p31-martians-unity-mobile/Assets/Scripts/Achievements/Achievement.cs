@@ -42,8 +42,9 @@ public class Achievement
             // Evaluate Distance achievemet EX 100m
             if (system)
             {
-                if (ids.Contains(GameItemAchievementId.DISTANCE))
-                    collectionCount += 50;
+                if (!ids.Contains(GameItemAchievementId.DISTANCE))
+                    return;
+                collectionCount += 50;
             }
             else
             {
