@@ -1,13 +1,12 @@
 using System;
 
-// dotnet run --project Host [SCENE] [--prefs PATH]: starts at SCENE ("Load"), then reads commands, one a line, until input ends.
+// dotnet run --project Host [SCENE] [--prefs PATH]: starts at SCENE ("Load") with the prefs in PATH (PlayerPrefs' default: PlayerPrefs/prefs.txt),
+// then reads commands, one a line, until input ends.
 public static class Program
 {
-	public const string DefaultPrefs = "PlayerPrefs/prefs.txt";
-
 	public static int Main(string[] args)
 	{
-		string scene = "Load", prefs = DefaultPrefs;
+		string scene = "Load", prefs = null;
 		for (int i = 0; i < args.Length; i++) {
 			if (args[i] == "--prefs" && i + 1 < args.Length)
 				prefs = args[++i];

@@ -28,16 +28,16 @@ public class ObstacleTests
 	}
 
 	// Runs until Gus is at z, or until done (or the time is up).
-	static void Until(Player player, float z, float seconds = 20f) { Until(player, () => Gus.transform.position.z >= z, seconds); }
+	internal static void Until(Player player, float z, float seconds = 20f) { Until(player, () => Gus.transform.position.z >= z, seconds); }
 
-	static void Until(Player player, Func<bool> done, float seconds = 20f)
+	internal static void Until(Player player, Func<bool> done, float seconds = 20f)
 	{
 		for (int n = Mathf.RoundToInt(seconds * 60f); n > 0 && !done(); n--)
 			player.Frame();
 	}
 
 	// Steering as a player holds left (-1) or right (1) from one lane to the next.
-	static void Steer(Player player, int dir)
+	internal static void Steer(Player player, int dir)
 	{
 		player.Run("axis Horizontal " + dir);
 		player.Wait(1.2f);

@@ -11,13 +11,14 @@ public class RunTests
 	static PersistentGameVars Vars { get { return ResourceLoader.Instance.CachedGameplayVars; } }
 	static GusPlayerController Gus { get { return ResourceLoader.Instance.TransientData.playerControllerScript; } }
 
-	// Engine.Reset destroys without OnDestroy: the handlers of earlier tests' objects are dropped from the game's static events.
+	// Engine.Reset destroys without OnDestroy: the handlers of earlier tests' objects (and earlier boots' statistics trackers) are dropped from the game's static events.
 	internal static void Forget()
 	{
+		object tracker = ResourceLoader.Instance.CachedUserPropertiesTracker;
 		foreach (Type t in typeof(GameState).Assembly.GetTypes().Concat(typeof(TwitterManager).Assembly.GetTypes()))
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
 				if (typeof(Delegate).IsAssignableFrom(f.FieldType) && !t.ContainsGenericParameters && f.GetValue(null) is Delegate d)
-					f.SetValue(null, d.GetInvocationList().Where(h => !(h.Target is UnityEngine.Object o) || o).Aggregate((Delegate)null, Delegate.Combine));
+					f.SetValue(null, d.GetInvocationList().Where(h => (!(h.Target is UnityEngine.Object o) || o) && (!(h.Target is UserPropertiesTracker) || h.Target == tracker)).Aggregate((Delegate)null, Delegate.Combine));
 	}
 
 	// Boots a new install (past the control selection) with the given settings; the objects and input of earlier tests are gone.

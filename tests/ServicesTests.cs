@@ -22,7 +22,9 @@ public class ServicesTests
 	{
 		ClearCalls();
 		typeof(GameEntry).GetField("alreadyLoaded", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
-		return StartupJobTests.Boot(prefs);
+		Player player = StartupJobTests.Boot(prefs);
+		RunTests.Forget();
+		return player;
 	}
 
 	// An AnalyticsManager as a scene holds it: its serialized fields set before its Awake.
@@ -109,60 +111,70 @@ public class ServicesTests
 	}
 
 	[Fact]
-	public void StatisticsCountTheStoreAndTimePlayedAndSurviveARestart()
+	public void StatisticsCountTheStoreARunsPauseResumeAndQuitAndTheTimePlayedAndSurviveARestart()
 	{
 		string prefs = StartupJobTests.NewPrefs();
 		Player player = Boot(prefs);
 		player.Run("click Continue");
 		player.Run("click Store");
 		player.Run("click StoreClose");
+		RunTests.Start(player);
+		foreach (string command in new[] { "click Pause", "click Resume", "wait 3", "click Pause", "click MainMenu", "click Yes", "wait 1", "pause" })
+			player.Run(command);
 		Assert.Contains("logEvent IAP.StoreClosed", FlurryAndroid.Calls);
-		player.Wait(10f);
-		player.Run("pause");
+		string[] logged = { "RunEvent {runState=startRun}", "GamePaused {state=paused}", "GamePaused {state=resumed}", "GamePaused {state=paused}", "ContinuesInRun {continuesCount=0}", "RunEvent {runState=quit}", "RunQuit {playerLevel=1}" };
+		Assert.Equal(logged, FlurryAndroid.Calls.Where(c => c.StartsWith("logEvent Run.")).Select(c => c.Substring(13)));
 		Assert.Contains("<StoreOpenedCount>1<", PlayerPrefs.GetString("up_persist"));
 		player.Quit();
 
 		Boot(prefs);
-		Assert.Equal(1, Tracker.StoreOpenedCount);
-		Assert.InRange(Tracker.TotalSecondsSpentInGame, 13.0, 20.0);
+		Assert.Equal((1, 1), (Tracker.StoreOpenedCount, Tracker.StartRunCount));
+		Assert.InRange(Tracker.TotalSecondsSpentInGame, 12.0, 16.0);
 	}
 
-	// Raised where the game raises them (the run's level, continue and death screens, pause menu), until those scenes run;
-	// their static events keep only their initial no-op, as in a new process, so that no earlier test's level or tracker hears them.
+	// A new install a breath short of level 10 buys the field guide, runs into the mine, revives with LM, runs into the next obstacle, gives up and restarts.
 	[Fact]
-	public void ADeathAReviveAndARefusedContinueAreCountedAndTheirOnboardingStepsLoggedOnce()
+	public void ARunsDeathsReviveRefusedContinueCratesStageEndAndLevelUpAreCountedLoggedAndSavedAndTheLevelUpAsksForAReview()
 	{
-		foreach (Type type in new[] { typeof(GameState), typeof(GameUIController), typeof(InGameUI) })
-			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-				if (field.GetValue(null) is Delegate subscribers)
-					field.SetValue(null, subscribers.GetInvocationList()[0]);
-		Boot(StartupJobTests.NewPrefs());
-		UserPropertiesTracker tracker = Tracker;
-		GameState.NotifyStartGame();
-		ResourceLoader.Instance.TransientData.DistanceTraveled = 120;
-		GameState.NotifyPlayerDeath(DamageTypes.FENCE);
-		GameState.NotifyRevivePlayer(null);
-		InGameUI.OnGamePausedEvent();
-		InGameUI.OnGameResumedEvent();
-		GameState.NotifyPlayerDeath(DamageTypes.LANDMINE);
-		GameUIController.OnDeathFlowContinueQuit();
-		InGameUI.OnGameQuitEvent();
-		Assert.Equal((1, 2, 2, 1, 1), (tracker.StartRunCount, tracker.DeathCount, tracker.SessionDeathCount, tracker.ReviveCount, tracker.RevivesInRun));
-		Assert.Equal((120.0, 120), (tracker.TotalDistanceTravelled, tracker.MaxDistanceTravelledInSingleRun));
-		Assert.Equal(new[] { 1, 11, 12 }, tracker.OnboardingEvents.Where(e => e != 0).OrderBy(e => e));
-		string[] calls = FlurryAndroid.Calls.ToArray();
-		Assert.Single(calls, call => call == "logEvent Onboarding.PlayerDeath");
-		Assert.Contains("logEvent Onboarding.DeathScreen {step=PurchaseMedkitPressed}", calls);
-		Assert.DoesNotContain("logEvent Onboarding.DeathScreen {step=CloseButtonPressed}", calls);
-		Assert.Contains("logEvent Run.PlayerDeathTypeEvent.LANDMINE {distanceTravelled=120}", calls);
-		Assert.Contains("logEvent Run.DeathFlow {state=notRevived}", calls);
-		Assert.Contains("logEvent Run.ContinuesInRun {continuesCount=1}", calls);
-		Assert.Contains("logEvent Run.GamePaused {state=resumed}", calls);
-		Assert.Contains("logEvent Run.RunEvent {runState=quit}", calls);
+		Player player = RunTests.Boot();
+		PersistentGameVars vars = ResourceLoader.Instance.CachedGameplayVars;
+		vars.playerLevel = 9;
+		vars.experience = 39999;
+		EtceteraAndroid.Calls.Clear();
+		string log = Logged(() => {
+			RunTests.Start(player, false).Run("click 0004");
+			ObstacleTests.Until(player, 110f);
+			foreach (string choice in new[] { "0003", "GiveUp" }) {
+				ObstacleTests.Steer(player, -1);
+				ObstacleTests.Until(player, () => ResourceLoader.Instance.TransientData.playerControllerScript.isDead);
+				player.Wait(5.5f);
+				player.Run("click " + choice);
+				player.Wait(3.5f);
+			}
+		});
+		int d = ResourceLoader.Instance.TransientData.DistanceTraveled;
+		Func<ItemIdItemCountKVPDict, string> counts = items => string.Join(" ", items.ItemList.Select(c => c.ItemName + "=" + c.ItemCount));
+		string crates = counts(Tracker.CratesPickedUp);
+		Assert.Contains("RATIONS=", crates);
+		Assert.Equal(crates, counts(Tracker.CratesPickedUpInRun));
+		foreach (string line in new[] { "Run.RunEvent {runState=startRun}", "Run.PlayerDeathEvent.Global {secondsRunning=", "Run.PlayerDeathTypeEvent.LANDMINE {distanceTravelled=", "Run.DeathFlow {state=revived}", "Onboarding.DeathScreen {step=PurchaseMedkitPressed}", "Items.ItemPurchase.ration_cards {itemName=Field Guide, cost=200, playerLevel=9}", "Items.ItemPurchase.living_metal {itemName=Medkit, cost=3, playerLevel=9}", "Run.ContinuesInRun {continuesCount=1}", "Run.DeathFlow {state=notRevived}", "PlayerLevelUp.9 {hardCurrency=" })
+			Assert.Contains("Flurry: logEvent " + line, log);
+		Assert.Equal(2, log.Split("Flurry: logEvent Run.RunEvent {runState=death}").Length - 1);
+		Assert.Equal(1, log.Split("Flurry: logEvent Onboarding.PlayerDeath").Length - 1);
+		Assert.DoesNotContain("CloseButtonPressed", log);
+		Assert.Equal(new[] { "askForReviewNow Do you like this game? | Please review the game if you do! | amazon=True" }, EtceteraAndroid.Calls);
+		player.Quit();
+		Assert.Contains("<ItemName>RATIONS</ItemName>", PlayerPrefs.GetString("up_persist"));
+
+		Boot(PlayerPrefs.FilePath);
+		Assert.Equal((1, 2, 2, 1, 1, 1), (Tracker.StartRunCount, Tracker.DeathCount, Tracker.SessionDeathCount, Tracker.ReviveCount, Tracker.RevivesInRun, Tracker.DeathScreenShownCount));
+		Assert.Equal(((double)d, d, 0), (Tracker.TotalDistanceTravelled, Tracker.MaxDistanceTravelledInSingleRun, Tracker.SessionsInLevel.Single()));
+		Assert.Equal(crates, counts(Tracker.CratesPickedUp));
+		Assert.Contains(12, Tracker.OnboardingEvents);
 	}
 
 	[Fact]
-	public void AdsStartChartboostAndVungleReportTheMissingInterstitialAndLogFinishedOnes()
+	public void AdsStartChartboostAndVungleTheMenuAndTheStageEndGoOnPastTheMissingInterstitialAndFinishedOnesAreLogged()
 	{
 		Player player = Boot(StartupJobTests.NewPrefs());
 		Assert.Equal(new[] { "init CHARTBOOST_AMAZON_APP_ID", "cacheInterstitial MainMenu", "cacheInterstitial GameEndRetry", "cacheInterstitial GameEnd", "cacheInterstitial GameEndOpenStore" }, ChartboostAndroid.Calls);
@@ -183,6 +195,15 @@ public class ServicesTests
 		Assert.Contains("onAdStartedEvent", log);
 		Assert.Contains("onAdViewedEvent. watched: 30, length: 30", log);
 		Assert.Contains("onAdEndedEvent", log);
+
+		player = StageEndTests.Ended(() => ResourceLoader.Instance.CachedAdConfiguration.AdDelay = 1);
+		ChartboostAndroid.Calls.Clear();
+		StageEndTests.Results(player);
+		foreach (string button in new[] { "Store", "StoreClose", "TryAgain" })
+			player.Run("click " + button);
+		player.Wait(3f);
+		Assert.Equal(new[] { "GameEnd", "GameEndOpenStore", "GameEnd", "GameEndRetry" }, ChartboostAndroid.Calls.Select(c => c.Replace("hasCachedInterstitial ", "")));
+		Assert.Contains("BoostPanel1", player.Show());
 	}
 
 	[Fact]

@@ -34,7 +34,7 @@ public class StageEndTests
 	}
 
 	// A new install, set up, starts a run (tutorials off, no boost) and gives up.
-	static Player Ended(Action setup = null, int distance = 0, Action during = null)
+	internal static Player Ended(Action setup = null, int distance = 0, Action during = null)
 	{
 		Player player = RunTests.Boot();
 		setup?.Invoke();
@@ -42,7 +42,7 @@ public class StageEndTests
 	}
 
 	// Waits out the results, closing each unlock screen as it opens; returns what each one showed.
-	static List<string> Results(Player player)
+	internal static List<string> Results(Player player)
 	{
 		List<string> shown = new List<string>();
 		for (int i = 0; i < 100 && !Enabled(); i++) {

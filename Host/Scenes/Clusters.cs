@@ -78,7 +78,8 @@ public static class Clusters
 		return cluster;
 	}
 
-	static GameObject Trigger(GameObject root, string name, float z)
+	// A trigger across the cluster's width at z.
+	public static GameObject Trigger(GameObject root, string name, float z)
 	{
 		BoxCollider box = Make.Add<BoxCollider>(root, name);
 		box.isTrigger = true;

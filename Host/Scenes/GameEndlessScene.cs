@@ -82,17 +82,17 @@ public static class GameEndlessScene
 		return game;
 	}
 
-	// A DistanceCounter: six digit labels and its UIAnchor; with the multiplier (label, ring, sound, pulse) when asked.
-	public static DistanceCounter Distance(GameObject parent, string name, bool multiplier)
+	// A DistanceCounter: six digit labels; on the HUD also its UIAnchor and the multiplier (label, ring, sound, pulse).
+	public static DistanceCounter Distance(GameObject parent, string name, bool hud)
 	{
 		DistanceCounter counter = Make.Add<DistanceCounter>(parent, name);
-		counter.anchor = counter.gameObject.AddComponent<UIAnchor>();
-		counter.hidePos = new Vector2(0f, 0.2f);
 		counter.numbers = new UILabel[6];
 		for (int i = 0; i < 6; i++)
 			counter.numbers[i] = Make.Label(counter.gameObject, "Digit" + (i + 1), "");
-		if (!multiplier)
+		if (!hud)
 			return counter;
+		counter.anchor = counter.gameObject.AddComponent<UIAnchor>();
+		counter.hidePos = new Vector2(0f, 0.2f);
 		HudMultiplierInfo info = counter.distanceMultiplierContainer = Make.Add<HudMultiplierInfo>(counter.gameObject, "Multiplier");
 		info.container = info.gameObject.AddComponent<UIPanel>();
 		info.label = Make.Label(info.gameObject, "Label", "x1");

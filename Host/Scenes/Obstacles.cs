@@ -118,11 +118,9 @@ public static class Obstacles
 		attack.changeSpeed = attack.startAttack = true;
 		attack.speed = 12f;
 		spider.pathnodeContainer.FindChild("node_4").GetComponent<ConnectorIcon>().endAttack = true;
-		StartChaseTrigger start = Make.Add<BoxCollider>(c.gameObject, "StartChase").gameObject.AddComponent<StartChaseTrigger>();
-		Span(start, 1f);
+		StartChaseTrigger start = Clusters.Trigger(c.gameObject, "StartChase", 1f).AddComponent<StartChaseTrigger>();
 		start.spider = spider;
-		start.endTrigger = Make.Add<BoxCollider>(c.gameObject, "EndChase").gameObject.AddComponent<EndChaseTrigger>();
-		Span(start.endTrigger, 19f);
+		start.endTrigger = Clusters.Trigger(c.gameObject, "EndChase", 19f).AddComponent<EndChaseTrigger>();
 		return Placed(c);
 	}
 
@@ -146,15 +144,6 @@ public static class Obstacles
 		for (int i = 0; i < nodes.Length; i++)
 			Make.Add<ConnectorIcon>(spider.pathnodeContainer.gameObject, "node_" + (i + 1)).transform.localPosition = nodes[i];
 		return spider;
-	}
-
-	static void Span(Component trigger, float z)
-	{
-		BoxCollider box = trigger.GetComponent<BoxCollider>();
-		box.isTrigger = true;
-		box.size = new Vector3(Clusters.Length, 4f, 1f);
-		box.center = new Vector3(0f, 2f, 0f);
-		trigger.transform.localPosition = new Vector3(0f, 0f, z);
 	}
 
 	// The spiders' placeholder controller: idle, and attack while bAttacking (a second each), back to idle; no blend between them.

@@ -45,10 +45,7 @@ public static class StageEndScreen
 	static StageEndDistanceDisplay Distance(GameObject parent)
 	{
 		StageEndDistanceDisplay display = Make.Add<StageEndDistanceDisplay>(parent, "Distance");
-		display.counter = Make.Add<DistanceCounter>(display.gameObject, "Counter");
-		display.counter.numbers = new UILabel[6];
-		for (int i = 0; i < 6; i++)
-			display.counter.numbers[i] = Make.Label(display.counter.gameObject, "Digit" + (i + 1), "");
+		display.counter = GameEndlessScene.Distance(display.gameObject, "Counter", false);
 		display.personalBest = Make.Label(display.gameObject, "PersonalBest", "NEW PERSONAL BEST!").gameObject;
 		display.personalBest.SetActive(false);
 		return display;

@@ -17,7 +17,7 @@ public static class StoreScreen
 		StoreController store = root.AddComponent<StoreController>();
 		store.menuController = menu;
 		store.upgradeSFX = Make.Clip("snd_upgrade_purchased");
-		store.currencyDisplay = Currency(root);
+		store.currencyDisplay = GameEndlessScene.Currency(root, "CurrencyDisplay");
 		Make.Button(root, "TabPurchases", root, "ShowIAPurchases", "PURCHASES");
 		Make.Button(root, "TabUpgrades", root, "OnButtonStoreUpgrades", "UPGRADES");
 		Make.Button(root, "TabUniforms", root, "OnButtonStoreUniforms", "UNIFORMS");
@@ -69,19 +69,6 @@ public static class StoreScreen
 	static T Tab<T>(GameObject root, string name) where T : Component
 	{
 		return Make.Add<UIDraggablePanel>(Make.Child(root, name + "Tab"), name + "Grid").gameObject.AddComponent<T>();
-	}
-
-	static CurrencyDisplay Currency(GameObject root)
-	{
-		CurrencyDisplay display = Make.Add<CurrencyDisplay>(root, "CurrencyDisplay");
-		GameObject go = display.gameObject;
-		display.rcIcon = Make.Sprite(go, "RCIcon", "icon_rc");
-		display.rcLabel = Make.Label(go, "RC", "");
-		display.lmIcon = Make.Sprite(go, "LMIcon", "icon_lm");
-		display.lmLabel = Make.Label(go, "LM", "");
-		display.rcUpdateLabel = Make.Label(display.rcUpdateOverlay = Make.Child(go, "RCUpdate"), "RCChange", "");
-		display.lmUpdateLabel = Make.Label(display.lmUpdateOverlay = Make.Child(go, "LMUpdate"), "LMChange", "");
-		return display;
 	}
 
 	// A pop-up whose OK button closes it (MessageWindow.Close); built hidden.

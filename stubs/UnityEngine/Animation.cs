@@ -58,7 +58,6 @@ namespace UnityEngine
 		public float speed { get; set; } = 1f;
 		public float time { get; set; }
 		public float length { get { return clip.length; } }
-		public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
 	}
 
 	public class Animation : Behaviour
@@ -67,7 +66,7 @@ namespace UnityEngine
 
 		static Animation() { Engine.Stepped += UpdateAll; }
 
-		public static void UpdateAll()
+		static void UpdateAll()
 		{
 			foreach (Animation a in Object.FindObjectsOfType(typeof(Animation)))
 				if (a.enabled && a) a.Tick(Time.deltaTime);
@@ -75,7 +74,6 @@ namespace UnityEngine
 
 		public AnimationClip clip { get; set; }
 		public AnimationCullingType cullingType { get; set; }
-		public bool isPlaying { get { return states.Exists(s => s.enabled); } }
 
 		public AnimationState this[string name]
 		{
@@ -166,7 +164,6 @@ namespace UnityEngine
 		readonly Dictionary<string, State> states = new Dictionary<string, State>();
 		readonly List<Transition> transitions = new List<Transition>();
 		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-		readonly Dictionary<string, int> ints = new Dictionary<string, int>();
 		readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
 		State current;
 		Transition active;
@@ -174,7 +171,7 @@ namespace UnityEngine
 
 		static Animator() { Engine.Stepped += UpdateAll; }
 
-		public static void UpdateAll()
+		static void UpdateAll()
 		{
 			foreach (Animator a in Object.FindObjectsOfType(typeof(Animator)))
 				if (a.enabled && a) a.Tick(Time.deltaTime);
@@ -216,7 +213,7 @@ namespace UnityEngine
 		public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
 		public void SetFloat(string name, float value) { floats[name] = value; }
 		public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
-		public void SetInteger(string name, int value) { ints[name] = value; }
+		public void SetInteger(string name, int value) { }
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(current == null ? 0 : current.hash); }
 		public AnimatorTransitionInfo GetAnimatorTransitionInfo(int layerIndex) { return new AnimatorTransitionInfo(active == null ? 0 : active.hash); }

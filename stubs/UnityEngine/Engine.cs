@@ -18,7 +18,6 @@ namespace UnityEngine
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
-		internal static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
 		internal static event Action FixedStepped, Stepped;
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static readonly List<Object> doomed = new List<Object>();
@@ -30,16 +29,6 @@ namespace UnityEngine
 		static double now, fixedTime;
 
 		public static void RegisterScene(string name, Action build) { scenes[name] = build; }
-
-		public static void RegisterResource(string path, Object obj)
-		{
-			GameObject g = obj as GameObject;
-			if (g != null && !g.asset) {
-				SetAsset(g, true);
-				Sync(g);
-			}
-			resources[path] = obj;
-		}
 
 		public static GameObject NewPrefab(string name)
 		{

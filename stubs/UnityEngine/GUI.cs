@@ -26,11 +26,6 @@ namespace UnityEngine
 		public static void Pass()
 		{
 			Engine.Each("OnGUI");
-			EndPass();
-		}
-
-		public static void EndPass()
-		{
 			lastPass = drawing;
 			drawing = new List<string>();
 			presses.Clear();

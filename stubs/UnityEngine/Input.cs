@@ -49,7 +49,7 @@ namespace UnityEngine
 
 		public static void SetTouches(params Touch[] touches) { current = touches == null ? new Touch[0] : (Touch[])touches.Clone(); }
 
-		public static void EndFrame()
+		static void EndFrame()
 		{
 			down.Clear();
 			mouseUp.Clear();

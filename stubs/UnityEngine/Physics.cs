@@ -118,9 +118,7 @@ namespace UnityEngine
 		public Vector3 center { get; set; } = Vector3.up;
 		public float height { get; set; } = 2f;
 		public float radius { get; set; } = 0.5f;
-		public float skinWidth { get; set; } = 0.08f;
-		public float stepOffset { get; set; } = 0.3f;
-		public bool isGrounded { get; private set; }
+		const float skinWidth = 0.08f, stepOffset = 0.3f;
 		internal override Vector3 localCenter { get { return center; } }
 		internal override Vector3 localSize { get { return new Vector3(radius * 2f, System.Math.Max(height, radius * 2f), radius * 2f); } }
 
@@ -129,7 +127,7 @@ namespace UnityEngine
 			transform.position = transform.position + motion;
 			Bounds me = bounds;
 			float bottom = me.min.y, reach = System.Math.Max(stepOffset, skinWidth - motion.y), lift = 0f;
-			isGrounded = false;
+			bool grounded = false;
 			foreach (Collider c in Physics.Live())
 			{
 				if (c.isTrigger || c == this || Related(c)) continue;
@@ -138,12 +136,12 @@ namespace UnityEngine
 				float top = b.max.y;
 				if (bottom <= top + skinWidth && bottom >= top - reach)
 				{
-					isGrounded = true;
+					grounded = true;
 					lift = System.Math.Max(lift, top - bottom);
 				}
 			}
 			if (lift > 0f) transform.position = transform.position + Vector3.up * lift;
-			return isGrounded ? CollisionFlags.Below : CollisionFlags.None;
+			return grounded ? CollisionFlags.Below : CollisionFlags.None;
 		}
 	}
 
@@ -151,7 +149,6 @@ namespace UnityEngine
 	{
 		static Rigidbody() { Physics.Hook(); }
 
-		public float mass { get; set; } = 1f;
 		public bool useGravity { get; set; } = true;
 		public bool isKinematic { get; set; }
 		public Vector3 velocity { get; set; }
@@ -161,7 +158,6 @@ namespace UnityEngine
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
 			if (isKinematic) return;
-			if (mode == ForceMode.Force || mode == ForceMode.Impulse) force = force * (1f / mass);
 			if (mode == ForceMode.Force || mode == ForceMode.Acceleration) force = force * Time.deltaTime;
 			velocity = velocity + force;
 		}
@@ -221,7 +217,7 @@ namespace UnityEngine
 			return near <= far;
 		}
 
-		public static void UpdateTriggers()
+		static void UpdateTriggers()
 		{
 			float dt = Time.deltaTime;
 			foreach (Rigidbody r in Object.FindObjectsOfType(typeof(Rigidbody)))

@@ -3,9 +3,7 @@ namespace UnityEngine
 {
 	public static class Random
 	{
-		static System.Random rng = new System.Random();
-
-		public static int seed { set { rng = new System.Random(value); } }
+		static readonly System.Random rng = new System.Random();
 
 		public static float value { get { return (float)rng.NextDouble(); } }
 

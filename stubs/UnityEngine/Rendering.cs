@@ -5,11 +5,9 @@ namespace UnityEngine
 {
 	public class Material : Object
 	{
-		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 		readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
 
-		public void SetColor(string propertyName, Color color) { colors[propertyName] = color; }
-		public Color GetColor(string propertyName) { Color c; return colors.TryGetValue(propertyName, out c) ? c : new Color(1f, 1f, 1f); }
+		public void SetColor(string propertyName, Color color) { }
 		public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
 		public Vector2 GetTextureOffset(string propertyName) { Vector2 o; return offsets.TryGetValue(propertyName, out o) ? o : Vector2.zero; }
 	}

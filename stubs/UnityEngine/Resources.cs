@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Resources and TextAsset: text from <dataPath>/Resources/<path>.txt, or objects the host registers. Unity can't run here.
+// Stand-in for UnityEngine.Resources and TextAsset: text from <dataPath>/Resources/<path>.txt. Unity can't run here.
 using System.IO;
 
 namespace UnityEngine
@@ -12,9 +12,6 @@ namespace UnityEngine
 	{
 		public static Object Load(string path)
 		{
-			Object registered;
-			if (Engine.resources.TryGetValue(path, out registered) && registered)
-				return registered;
 			string file = Path.Combine(Application.dataPath, "Resources", path + ".txt");
 			return File.Exists(file) ? new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(file) } : null;
 		}

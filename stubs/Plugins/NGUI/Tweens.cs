@@ -3,7 +3,6 @@ using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	public bool ignoreTimeScale = true;
 	public float delay;
 	public float duration = 1f;
 	public GameObject eventReceiver;
@@ -14,16 +13,10 @@ public abstract class UITweener : MonoBehaviour
 	float mWait;
 	bool mStarted;
 
-	public float tweenFactor { get { return mFactor; } }
-
-	internal static float Delta(bool ignoreTimeScale)
-	{
-		return ignoreTimeScale ? Engine.FrameTime : Time.deltaTime;
-	}
-
+	// NGUI's tweens ignore the time scale: a frame's real time.
 	protected void Update()
 	{
-		float d = Delta(ignoreTimeScale);
+		float d = Engine.FrameTime;
 		if (!mStarted)
 		{
 			mStarted = true;
@@ -86,7 +79,7 @@ public class TweenAlpha : UITweener
 	public float from = 1f;
 	public float to = 1f;
 
-	public float alpha
+	float alpha
 	{
 		get
 		{
@@ -159,7 +152,7 @@ public class SpringPanel : MonoBehaviour
 
 	void Update()
 	{
-		float ms = Mathf.Round(Mathf.Clamp(UITweener.Delta(true), 0f, 1f) * 1000f);
+		float ms = Mathf.Round(Engine.FrameTime * 1000f);
 		Vector3 pos = transform.localPosition;
 		if (mThreshold == 0f) mThreshold = Vector3.Distance(pos, target) * 0.005f;
 		pos = Vector3.Lerp(pos, target, 1f - (float)System.Math.Pow(1f - 0.001f * strength, ms));

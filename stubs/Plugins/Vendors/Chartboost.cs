@@ -33,11 +33,6 @@ public static class ChartboostAndroidManager
 	public static event System.Action<string> didShowInterstitialEvent;
 	public static event System.Action didShowMoreAppsEvent;
 
-	public static void RaiseDidFailToLoadUrl(string location)
-	{
-		if (didFailToLoadUrlEvent != null) didFailToLoadUrlEvent(location);
-	}
-
 	public static void RaiseDidFinishInterstitial(string reason)
 	{
 		if (didFinishInterstitialEvent != null) didFinishInterstitialEvent(reason);

@@ -33,13 +33,13 @@ public static class FacebookManager
 	public static event System.Action sessionOpenedEvent;
 	public static event System.Action<Dictionary<string, object>> shareDialogSucceededEvent;
 
-	public static void RaiseSessionOpened()
+	internal static void RaiseSessionOpened()
 	{
 		FacebookAndroid.sessionValid = true;
 		if (sessionOpenedEvent != null) sessionOpenedEvent();
 	}
 
-	public static void RaiseShareDialogSucceeded(Dictionary<string, object> result)
+	internal static void RaiseShareDialogSucceeded(Dictionary<string, object> result)
 	{
 		if (shareDialogSucceededEvent != null) shareDialogSucceededEvent(result);
 	}

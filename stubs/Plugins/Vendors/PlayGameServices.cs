@@ -41,7 +41,7 @@ public static class GPGManager
 	public static event System.Action<string> authenticationSucceededEvent;
 	public static event System.Action<string> authenticationFailedEvent;
 
-	public static void RaiseAuthenticationSucceeded(string playerId)
+	internal static void RaiseAuthenticationSucceeded(string playerId)
 	{
 		PlayGameServices.signedIn = true;
 		if (authenticationSucceededEvent != null) authenticationSucceededEvent(playerId);

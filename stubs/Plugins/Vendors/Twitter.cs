@@ -36,13 +36,13 @@ public static class TwitterManager
 	public static event System.Action<object> requestDidFinishEvent;
 	public static event System.Action<bool> tweetSheetCompletedEvent;
 
-	public static void RaiseLoginSucceeded(string username)
+	internal static void RaiseLoginSucceeded(string username)
 	{
 		TwitterAndroid.loggedIn = true;
 		if (loginSucceededEvent != null) loginSucceededEvent(username);
 	}
 
-	public static void RaiseRequestDidFinish(object result)
+	internal static void RaiseRequestDidFinish(object result)
 	{
 		if (requestDidFinishEvent != null) requestDidFinishEvent(result);
 	}
