@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// "Menu": MenuController and its screens: the main menu, settings, the store (filled by the store issue) and the control selection.
+// "Menu": MenuController and its screens: the main menu, settings, the store (StoreScreen) and the control selection.
 public static class MenuScene
 {
 	public static void Build()
