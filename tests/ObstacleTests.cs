@@ -55,7 +55,7 @@ public class ObstacleTests
 		player.Wait(1.5f);
 		Steer(player, -1);
 		Until(player, () => Damage.stunAnimationTime > 0f, 3f);
-		Assert.InRange(Gus.transform.position.z, 43f, 44f);
+		Assert.InRange(Gus.transform.position.z, 44f, 45f);
 		Assert.Equal(3f, Damage.stunDuration);
 		player.Wait(0.2f);
 		Assert.Contains("stunned vignette shake", GusShown(player));
@@ -69,7 +69,7 @@ public class ObstacleTests
 		Assert.Contains(Id.BARBEDWIRE_JUMP, Ids);
 		Steer(player, 1);
 		Assert.DoesNotContain(Id.STUNNED, Ids);
-		Until(player, 80f);
+		Until(player, 81f);
 		Assert.Equal(new[] { Id.FENCE_LOW_STUN, Id.STUNNED }, Ids.Where(i => i == Id.STUNNED || i == Id.FENCE_LOW_STUN));
 		Assert.DoesNotContain("stunned", GusShown(player));
 		Steer(player, -1);
@@ -288,9 +288,20 @@ public class ObstacleTests
 	}
 
 	[Fact]
-	public void TheLandmineStunsAtItsEdgeAndKillsInsideItsKillzone()
+	public void ASlidePassesUnderTheHighWireTheLandmineStunsAtItsEdgeAndKillsInsideItsKillzone()
 	{
 		Player player = Running();
+		Until(player, 52f);
+		Transform wire = Find("trench_b(Clone)/BarbedWireHigh").transform;
+		Gus.transform.position = new Vector3(wire.position.x, Gus.transform.position.y, wire.position.z - 8f);
+		Until(player, wire.position.z - 2f);
+		player.Run("key DownArrow down");
+		player.Wait(0.1f);
+		player.Run("key DownArrow up");
+		Until(player, wire.position.z + 1f);
+		Assert.Equal(0f, Damage.stunAnimationTime);
+		Assert.Contains(Id.SLIDE, Ids);
+		Steer(player, 1);
 		Until(player, 120f);
 		Transform mine = Find("nomansland_b(Clone)/Landmine").transform;
 		Gus.transform.position = new Vector3(mine.position.x + 2.3f, Gus.transform.position.y, mine.position.z - 6f);
@@ -324,7 +335,7 @@ public class ObstacleTests
 			RunTests.Start(player, false);
 			player.Wait(6f);
 			Assert.True(Vars.tutorials);
-			Assert.Empty(UnityEngine.Object.FindObjectsOfType(typeof(PowerupPickup)));
+			Assert.All(UnityEngine.Object.FindObjectsOfType(typeof(PowerupPickup)), p => Assert.True(((PowerupPickup)p).showTutorialMessage));
 		} finally {
 			ClusterController.OnClusterSpawned -= spawn;
 		}

@@ -151,24 +151,36 @@ public class RunTests
 	}
 
 	[Fact]
-	public void TheTutorialShowsItsMessagesForTheSchemeAndTurnsItselfOffAtItsEnd()
+	public void TheTutorialShowsItsMessagesForTheSchemeBeforeItsFenceWireAndCratesAndTurnsItselfOffAtItsEnd()
 	{
 		Player player = Start(Boot(true, 0), false);
 		Assert.DoesNotContain("BoostPanel", player.Show());
 		TutorialHUD hud = TutorialHUD.Instance;
 		UIPanel[] messages = hud.msg_movement.Concat(new[] { hud.msg_jump, hud.msg_slide, hud.msg_rationcards, hud.msg_livingMetal, hud.msg_multiplier }).ToArray();
 		HashSet<string> seen = new HashSet<string>();
-		for (int i = 0; i < 60 && Vars.tutorials; i++) {
-			player.Wait(0.25f);
+		bool stunned = false;
+		int rc = Vars.RationCards, lm = Vars.LivingMetal;
+		Action<Func<bool>> until = done => ObstacleTests.Until(player, () => {
 			seen.UnionWith(messages.Where(m => m.gameObject.activeSelf).Select(m => m.name));
-		}
+			stunned |= Gus.playerDamage.stunAnimationTime > 0f;
+			return done();
+		}, 15f);
+		until(() => Z(Gus) >= 29f);
+		Assert.Contains("Jump", seen);
+		player.Run("swipe up");
+		until(() => Z(Gus) >= 47f);
+		player.Run("swipe down");
+		until(() => !Vars.tutorials);
 		Assert.Equal(new[] { "Jump", "LivingMetal", "MoveTilt", "Multiplier", "RationCards", "Slide" }, seen.OrderBy(n => n));
+		Assert.False(stunned);
+		Assert.Superset(new HashSet<GameItemAchievementId> { GameItemAchievementId.JUMP, GameItemAchievementId.SLIDE }, new HashSet<GameItemAchievementId>(AchievementsManager.Instance.idsCollected));
+		Assert.Equal((rc + 25, lm + 1), (Vars.RationCards, Vars.LivingMetal));
 		player.Quit();
 		Assert.Contains("<tutorials>false</tutorials>", PlayerPrefs.GetString("mw_persist"));
 	}
 
 	[Fact]
-	public void PauseStopsTimeResumeEasesItBackAndMainMenuAsksThenReturnsToTheMenu()
+	public void PauseStopsTimeResumeEasesItBackAndMainMenuAsksThenReturnsToTheMenuWithNoPowerupLeft()
 	{
 		Player player = Start(Boot());
 		player.Run("click Pause");
@@ -184,6 +196,7 @@ public class RunTests
 		player.Wait(2.5f);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Contains("btn_pause", player.Show());
+		MutatorPowerupSpawner.Instance.ApplyPowerup(GameItemType.ARMOUR);
 		player.Run("pause");
 		player.Run("resume");
 		Assert.Equal(0f, Time.timeScale);
@@ -191,6 +204,7 @@ public class RunTests
 		Assert.Contains("Question \"QUIT TO THE MAIN MENU?\"", player.Show());
 		ResourceLoader.Instance.CachedDailyRewards.lastRewardGranted = DateTime.Now;
 		player.Run("click Yes");
+		Assert.False(ResourceLoader.Instance.TransientData.INVINCIBLE);
 		Assert.True(LoadingOverlay.Instance.pannel.alpha > 0f);
 		player.Wait(1f);
 		Assert.Equal("Menu", Application.loadedLevelName);

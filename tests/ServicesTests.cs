@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -42,19 +41,6 @@ public class ServicesTests
 		return analytics;
 	}
 
-	static string Logged(Action act)
-	{
-		TextWriter was = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
-		try {
-			act();
-		} finally {
-			Console.SetOut(was);
-		}
-		return log.ToString();
-	}
-
 	static UserPropertiesTracker Tracker { get { return ResourceLoader.Instance.CachedUserPropertiesTracker; } }
 
 	[Fact]
@@ -74,10 +60,10 @@ public class ServicesTests
 		player.Run("click TrackDebug");
 		Assert.True(AnalyticsManager.Instance.ShouldSendEventsToDebug);
 		FlurryAndroid.Calls.Clear();
-		Assert.Contains("Event: PlayerPreferences.SoundToggled [newSetting, Off]", Logged(() => player.Run("click Sound")));
+		Assert.Contains("Event: PlayerPreferences.SoundToggled [newSetting, Off]", StoreTests.Logged(() => player.Run("click Sound")));
 		Assert.Equal(new[] { "logEvent PlayerPreferences.SoundToggled {newSetting=Off}" }, FlurryAndroid.Calls);
 		player.Run("click TrackDebug");
-		Assert.DoesNotContain("Event:", Logged(() => player.Run("click Sound")));
+		Assert.DoesNotContain("Event:", StoreTests.Logged(() => player.Run("click Sound")));
 		player.Quit();
 
 		Boot(prefs);
@@ -104,7 +90,7 @@ public class ServicesTests
 		AnalyticsManager analytics = Analytics(EnvironmentEnum.SandboxNEW, AppStoresEnum.google);
 		FlurryAndroid.Calls.Clear();
 		analytics.ToggleEventsToDebug();
-		Assert.Contains("Event: Items.ItemPickup.MEDKIT [PlayerLevel, 3]", Logged(() => analytics.LogNamedEvent("Items.ItemPickup.MEDKIT", "PlayerLevel", "3", false)));
+		Assert.Contains("Event: Items.ItemPickup.MEDKIT [PlayerLevel, 3]", StoreTests.Logged(() => analytics.LogNamedEvent("Items.ItemPickup.MEDKIT", "PlayerLevel", "3", false)));
 		Assert.Empty(FlurryAndroid.Calls);
 		Assert.True(analytics.ShouldLogFlurryEventWithLevel(12));
 		Assert.False(analytics.ShouldLogFlurryEventWithLevel(13));
@@ -141,7 +127,7 @@ public class ServicesTests
 		vars.playerLevel = 9;
 		vars.experience = 39999;
 		EtceteraAndroid.Calls.Clear();
-		string log = Logged(() => {
+		string log = StoreTests.Logged(() => {
 			RunTests.Start(player, false).Run("click 0004");
 			ObstacleTests.Until(player, 110f);
 			foreach (string choice in new[] { "0003", "GiveUp" }) {
@@ -191,7 +177,7 @@ public class ServicesTests
 		ChartboostAndroidManager.RaiseDidFinishInterstitial("close");
 		Assert.Contains("logEvent AdInterstitial.location {clicked=true}", FlurryAndroid.Calls);
 		Assert.Contains("logEvent AdInterstitial.location {clicked=false}", FlurryAndroid.Calls);
-		string log = Logged(() => Vungle.RaiseAdPlayed(30, 30));
+		string log = StoreTests.Logged(() => Vungle.RaiseAdPlayed(30, 30));
 		Assert.Contains("onAdStartedEvent", log);
 		Assert.Contains("onAdViewedEvent. watched: 30, length: 30", log);
 		Assert.Contains("onAdEndedEvent", log);

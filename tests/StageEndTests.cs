@@ -79,10 +79,14 @@ public class StageEndTests
 	}
 
 	[Fact]
-	public void EachLevelReachedOpensItsUnlocksInTurnThenLevel2Once()
+	public void EachLevelReachedOpensItsUnlocksInTurnThenLevel2OnceAndTheShareButtonsWaitForThem()
 	{
 		int lm = 0;
 		Player player = Ended(null, 3000, () => lm = Vars.LivingMetal);
+		TwitterAndroid.Calls.Clear();
+		Assert.Equal(End + "Twitter is disabled\n", player.Run("click " + End + "Twitter"));
+		Assert.Equal(End + "Facebook is disabled\n", player.Run("click " + End + "Facebook"));
+		Assert.Empty(TwitterAndroid.Calls);
 		Assert.Equal(new[] { "NEW ITEM UNLOCKED! Helmet model", "UNIFORM UNLOCKED! British torso", "NEW ITEM UNLOCKED! Compass model", "NEW ITEM UNLOCKED! Field Guide model", "UNIFORM UNLOCKED! Russian torso", "NEW LEVEL UNLOCKED! FOREST CHASE" }, Results(player));
 		Assert.Equal(("5", "LIEUTENANT"), (Text("PlayerLevel"), Text("Rank")));
 		Assert.True(Shown("Rank/Icon2") && Shown("Store/New"));

@@ -98,6 +98,7 @@ public class StartupJobTests
 		player.Run("click Sound");
 		player.Run("click Tutorials");
 		player.Run("click b_ctrl_swipe");
+		Assert.Contains("logEvent PlayerPreferences.InputConfigToggle {newSetting=Swipe}", FlurryAndroid.Calls);
 		string shown = player.Show();
 		Assert.Contains("Sound [toggle_off]", shown);
 		Assert.Contains("Tutorials [toggle_off]", shown);
@@ -127,6 +128,7 @@ public class StartupJobTests
 		player.Run("click GrantLM");
 		player.Run("click GrantRC");
 		player.Run("click GrantLevel");
+		Assert.Contains("WRONG PLATFORM", StoreTests.Logged(() => player.Run("click ClearAchievements")));
 		Assert.Equal((lm + 5, rc + 500, 2), (Vars.LivingMetal, Vars.RationCards, Vars.playerLevel));
 		player.Run("click TrackDebug");
 		Assert.Contains("TrackDebug \"TRAC DEBUG : True\"", player.Show());

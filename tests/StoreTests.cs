@@ -46,7 +46,7 @@ public class StoreTests
 		return Enumerable.Range(0, grid.childCount).Select(i => grid.GetChild(i).name).ToArray();
 	}
 
-	static string Logged(Action act)
+	internal static string Logged(Action act)
 	{
 		TextWriter was = Console.Out;
 		StringWriter log = new StringWriter();
@@ -64,7 +64,7 @@ public class StoreTests
 	}
 
 	[Fact]
-	public void PurchasesListEveryProductAndAnUnpaidBuyFailsAndCreditsNothing()
+	public void PurchasesListEveryProductAnUnpaidBuyFailsAndCreditsNothingAndTheRestoreFindsNothingOwned()
 	{
 		Player player = Menu();
 		player.Run("click Store");
@@ -86,6 +86,8 @@ public class StoreTests
 		Assert.Equal(rc, Vars.RationCards);
 		Assert.Equal(lm, Vars.LivingMetal);
 		Assert.Equal(rc.ToString("N0"), Text("Menu/StoreScreen/CurrencyDisplay/RC"));
+		Assert.True(ResourceLoader.Instance.TransientData.checkForPurchases);
+		Assert.False(Vars.doubleRations);
 	}
 
 	[Fact]

@@ -11,9 +11,9 @@ public static class Clusters
 	{
 		Package("Level_1_Tutorial", false, new[] { "Level_1_Start" },
 			() => Cluster("tutorial_move", ClusterObjectEvents.SPAWN_CLUSTER, TutorialType.MOVE),
-			() => Cluster("tutorial_jump", ClusterObjectEvents.SPAWN_CLUSTER, TutorialType.ACTION_JUMP),
-			() => Cluster("tutorial_slide", ClusterObjectEvents.SPAWN_CLUSTER, TutorialType.ACTION_SLIDE),
-			() => Cluster("tutorial_crates", ClusterObjectEvents.SPAWN_CLUSTER, TutorialType.PICKUPS_RATIONS, TutorialType.PICKUPS_LIVINGMETAL),
+			() => Obstacles.TutorialJump(Cluster("tutorial_jump", ClusterObjectEvents.SPAWN_CLUSTER, TutorialType.ACTION_JUMP)),
+			() => Obstacles.TutorialSlide(Cluster("tutorial_slide", ClusterObjectEvents.SPAWN_CLUSTER, TutorialType.ACTION_SLIDE)),
+			() => Obstacles.TutorialCrates(Cluster("tutorial_crates", ClusterObjectEvents.SPAWN_CLUSTER, TutorialType.PICKUPS_RATIONS, TutorialType.PICKUPS_LIVINGMETAL)),
 			() => Cluster("tutorial_end", ClusterObjectEvents.TUTORIAL_END, TutorialType.MULTIPLIER_INFO));
 		Package("Level_1_Start", false, new[] { "Level_1_Trenches" },
 			() => Cluster("start_trench", ClusterObjectEvents.SPAWN_CLUSTER),

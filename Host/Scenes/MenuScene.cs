@@ -83,6 +83,7 @@ public static class MenuScene
 		Make.Button(debug, "GrantLM", screen, "GrantLivingMetal", "+5 LM");
 		Make.Button(debug, "GrantRC", screen, "GrantRationCards", "+500 RC");
 		Make.Button(debug, "GrantLevel", screen, "GrantPlayerLevel", "+1 LEVEL");
+		Make.Button(debug, "ClearAchievements", screen, "ClearAchievements", "CLEAR ACHIEVEMENTS");
 		settings.btnTrackingLabel = Make.Button(debug, "TrackDebug", screen, "OnTrackDebug", "").GetComponent<UILabel>();
 		Make.Set(settings, "swrveIdLabel", Make.Label(debug, "SwrveId", ""));
 		settings.infoPanel = Make.Child(screen, "InfoPanel");

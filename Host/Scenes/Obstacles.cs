@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
 
-// The clusters' obstacles, built into the cluster prefabs. Level 1's stand in the left lane (x -6), the centre lane holds the crate nodes:
+// The clusters' obstacles, built into the cluster prefabs. Level 1's stand in the left lane (x -6), the centre lane holds the crate nodes (and the tutorial's own):
 // fence, barbed wire low and high, sandbags, landmine, artillery, grenade, tree, exploding soldiers, with achievement volumes over them;
 // level 2's spiders, the chase and a tentacle. Each obstacle's root shows in `show` where it is and what it does (Marker).
 public static class Obstacles
@@ -22,15 +22,50 @@ public static class Obstacles
 
 	public static ClusterObject TrenchA(ClusterObject c)
 	{
-		Achieve(Hazard(c, "Fence", 5f, DamageTypes.FENCE, Ball(new Vector3(0f, -0.6f, 0f), 1f)), GameItemAchievementId.JUMP, 1.5f, 3f);
+		Fence(c, new Vector3(Lane, 0f, 5f));
 		Achieve(Hazard(c, "BarbedWireLow", 14f, DamageTypes.BARBWIRE_LOW, Box(new Vector3(0f, 0.2f, 0f), new Vector3(2f, 0.4f, 0.4f))), GameItemAchievementId.BARBEDWIRE_JUMP, 1.5f, 3f);
 		return Placed(c);
 	}
 
 	public static ClusterObject TrenchB(ClusterObject c)
 	{
-		Achieve(Hazard(c, "BarbedWireHigh", 5f, DamageTypes.BARBWIRE_HIGH, Box(new Vector3(0f, 1.75f, 0f), new Vector3(2f, 1.5f, 0.4f))), GameItemAchievementId.SLIDE, 0.5f, 1f);
+		WireHigh(c, new Vector3(Lane, 0f, 5f));
 		Achieve(Hazard(c, "Sandbags", 14f, DamageTypes.SANDBAG_BUNCKER, Box(new Vector3(0f, 0.22f, 0f), new Vector3(2f, 0.45f, 1.2f))), GameItemAchievementId.OBSTACLE_JUMP, 1.5f, 3f);
+		return Placed(c);
+	}
+
+	static void Fence(ClusterObject c, Vector3 at)
+	{
+		Achieve(Hazard(c, "Fence", at, DamageTypes.FENCE, Ball(new Vector3(0f, -0.6f, 0f), 1f)), GameItemAchievementId.JUMP, 1.5f, 3f);
+	}
+
+	static void WireHigh(ClusterObject c, Vector3 at)
+	{
+		Achieve(Hazard(c, "BarbedWireHigh", at, DamageTypes.BARBWIRE_HIGH, Box(new Vector3(0f, 1.75f, 0f), new Vector3(2f, 1.5f, 0.4f))), GameItemAchievementId.SLIDE, 0.5f, 1f);
+	}
+
+	// The tutorial's fence, high wire and crates (its own: showTutorialMessage) stand in Gus's path, the centre lane, after their messages (Clusters.Cluster).
+	public static ClusterObject TutorialJump(ClusterObject c)
+	{
+		Fence(c, new Vector3(0f, 0f, 14f));
+		return Placed(c);
+	}
+
+	public static ClusterObject TutorialSlide(ClusterObject c)
+	{
+		WireHigh(c, new Vector3(0f, 0f, 14f));
+		return Placed(c);
+	}
+
+	public static ClusterObject TutorialCrates(ClusterObject c)
+	{
+		foreach (GameItemType type in new[] { GameItemType.RATIONS, GameItemType.LIVINGMETAL }) {
+			GameObject crate = Prefabs.Crate(type.ToString(), c.gameObject);
+			places.Add(new KeyValuePair<Transform, Vector3>(crate.transform, new Vector3(0f, 0f, type == GameItemType.RATIONS ? 12f : 16f)));
+			PowerupPickup pickup = crate.AddComponent<PowerupPickup>();
+			pickup.pickupType = type;
+			pickup.showTutorialMessage = true;
+		}
 		return Placed(c);
 	}
 
@@ -170,9 +205,11 @@ public static class Obstacles
 	}
 
 	// An obstacle that does damage: its DamageObstacle and the trigger made on its root.
-	static GameObject Hazard(ClusterObject c, string name, float z, DamageTypes type, System.Func<GameObject, ObstacleTrigger> trigger)
+	static GameObject Hazard(ClusterObject c, string name, float z, DamageTypes type, System.Func<GameObject, ObstacleTrigger> trigger) { return Hazard(c, name, new Vector3(Lane, 0f, z), type, trigger); }
+
+	static GameObject Hazard(ClusterObject c, string name, Vector3 at, DamageTypes type, System.Func<GameObject, ObstacleTrigger> trigger)
 	{
-		GameObject root = Root(c, name, z);
+		GameObject root = Root(c, name, at);
 		Damage(root, type, trigger(root));
 		return root;
 	}

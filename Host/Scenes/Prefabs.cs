@@ -34,10 +34,10 @@ public static class Prefabs
 		sounds.helmetEffect = Make.Clip("snd_helmet");
 	}
 
-	// A crate: the trigger Gus runs into (MutatorPowerupSpawner adds the PowerupPickup that collects it) and its Marker.
-	static GameObject Crate(string name)
+	// A crate (a prefab, or in a cluster: Obstacles.TutorialCrates): the trigger Gus runs into (MutatorPowerupSpawner adds the PowerupPickup that collects it) and its Marker.
+	public static GameObject Crate(string name, GameObject parent = null)
 	{
-		GameObject crate = Engine.NewPrefab(name);
+		GameObject crate = parent == null ? Engine.NewPrefab(name) : Make.Child(parent, name);
 		SphereCollider sphere = crate.AddComponent<SphereCollider>();
 		sphere.isTrigger = true;
 		sphere.radius = 1f;
@@ -78,6 +78,7 @@ public static class Prefabs
 		player.collisionProxy = proxy.AddComponent<PlayerCollisionProxy>();
 		player.collisionProxy.capsule = proxy.AddComponent<CapsuleCollider>();
 		player.collisionProxy.capsule.center = Vector3.up;
+		player.collisionProxy.capsule.radius = 0.3f;
 		player.collisionProxy.owner = player;
 		BoxCollider tree = Make.Add<BoxCollider>(gus, "tree_collider");
 		tree.center = Vector3.up;

@@ -28,10 +28,11 @@ public static class StageEndScreen
 		UIButton store = Make.Button(go, "Store", go, "OnButtonStore", "STORE");
 		end.newStoreIcon = Make.Sprite(store.gameObject, "New", "icon_new").gameObject;
 		end.newStoreIcon.SetActive(false);
-		end.buttons = new[] { tryAgain, Make.Button(go, "MainMenu", go, "OnButtonMainMenu", "MAIN MENU"), store };
-		end.twitterButton = Make.Button(go, "Twitter", null, "OnButtonTwitter", null, "btn_twitter").gameObject.AddComponent<TwitterButton>();
+		UIButton twitter = Make.Button(go, "Twitter", null, "OnButtonTwitter", null, "btn_twitter"), facebook = Make.Button(go, "Facebook", null, "OnFacebookShare", null, "btn_facebook");
+		end.buttons = new[] { tryAgain, Make.Button(go, "MainMenu", go, "OnButtonMainMenu", "MAIN MENU"), store, twitter, facebook };
+		end.twitterButton = twitter.gameObject.AddComponent<TwitterButton>();
 		end.twitterButton.stageComplete = end;
-		Make.Button(go, "Facebook", null, "OnFacebookShare", null, "btn_facebook").gameObject.AddComponent<MartiansFacebookShare>().stageComplete = end;
+		facebook.gameObject.AddComponent<MartiansFacebookShare>().stageComplete = end;
 		end.SFXReward = Make.Source(go, "RewardSound", "snd_reward", false);
 		end.DEBUG_DISPLAY = Make.Label(go, "Debug", "");
 		end.XP_DEBUG_DISPLAY = Make.Label(go, "XPDebug", "");

@@ -161,6 +161,7 @@ public class InGameUI : MonoBehaviour
 		OnGameQuitEvent();
 	    
 		tVars.DistanceTraveled = 0;
+		if (MutatorPowerupSpawner.Instance != null && MutatorPowerupSpawner.Instance.activeMutator != null) MutatorPowerupSpawner.Instance.activeMutator.Detach();
 	    AchievementsManager.Instance.Clear();
 		owner.FadeToMainMenu();	
 	}

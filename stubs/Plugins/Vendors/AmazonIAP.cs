@@ -20,7 +20,11 @@ public static class AmazonIAP
 	public static void initiateItemDataRequest(string[] items)
 	{
 		VendorSDK.Record(Calls, "AmazonIAP", "initiateItemDataRequest " + string.Join(",", items));
-		VendorSDK.Later(() => AmazonIAPManager.RaiseItemDataRequestFinished(new List<string>(items), new List<AmazonItem>()));
+		// A frame later the purchase updates, as the SDK sends them once connected: nothing can be paid for here, so nothing is owned.
+		VendorSDK.Later(() => {
+			AmazonIAPManager.RaiseItemDataRequestFinished(new List<string>(items), new List<AmazonItem>());
+			VendorSDK.Later(() => AmazonIAPManager.RaisePurchaseUpdatesRequestSuccessful(new List<string>(), new List<AmazonReceipt>()));
+		});
 	}
 
 	public static void initiatePurchaseRequest(string sku)

@@ -173,7 +173,7 @@ public class SettingsController : MonoBehaviour
     }
     
    
-    string selection = pVars.inputConfig == 0 ? "Tilt" : "Tap";
+    string selection = pVars.inputConfig == 0 ? "Tilt" : pVars.inputConfig == 1 ? "Tap" : "Swipe";
     MonoSingleton<AnalyticsManager>.Instance.LogNamedEvent("PlayerPreferences.InputConfigToggle", "newSetting", selection);
     controlSchemes[pVars.inputConfig].spriteName = me.name + "2";
     
