@@ -59,14 +59,18 @@ public static class Obstacles
 
 	public static ClusterObject TutorialCrates(ClusterObject c)
 	{
-		foreach (GameItemType type in new[] { GameItemType.RATIONS, GameItemType.LIVINGMETAL }) {
-			GameObject crate = Prefabs.Crate(type.ToString(), c.gameObject);
-			places.Add(new KeyValuePair<Transform, Vector3>(crate.transform, new Vector3(0f, 0f, type == GameItemType.RATIONS ? 12f : 16f)));
-			PowerupPickup pickup = crate.AddComponent<PowerupPickup>();
-			pickup.pickupType = type;
-			pickup.showTutorialMessage = true;
-		}
+		TutorialCrate(c, GameItemType.RATIONS, 12f);
+		TutorialCrate(c, GameItemType.LIVINGMETAL, 16f);
 		return Placed(c);
+	}
+
+	static void TutorialCrate(ClusterObject c, GameItemType type, float z)
+	{
+		GameObject crate = Prefabs.Crate(type.ToString(), c.gameObject);
+		places.Add(new KeyValuePair<Transform, Vector3>(crate.transform, new Vector3(0f, 0f, z)));
+		PowerupPickup pickup = crate.AddComponent<PowerupPickup>();
+		pickup.pickupType = type;
+		pickup.showTutorialMessage = true;
 	}
 
 	// The artillery's trigger reaches 11.5 m: the shell's one-second fall ends where a runner in the lane then is.
