@@ -201,4 +201,20 @@ public class DebugTests
 			Assert.Equal(snapped, list.localPosition.y);
 		}
 	}
+
+	[Fact]
+	public void DragPanelSnapMovesTheListOnlyAlongItsAxisUnderAnOffsetParent()
+	{
+		StoreTests.Isolate();
+		Player player = RunTests.Boot();
+		player.Run("click Store");
+		player.Run("click TabUniforms");
+		Transform list = GameObject.Find("UniformsGrid").transform;
+		list.parent.localPosition = new Vector3(40f, 0f, -10f);
+		list.localPosition = new Vector3(0f, 300f, 0f);
+		player.Run("touch 640 360");
+		player.Run("touch");
+		player.Wait(1f);
+		Assert.Equal(new Vector3(0f, 185f, 0f), list.localPosition);
+	}
 }

@@ -118,6 +118,21 @@ public class ServicesTests
 		Assert.InRange(Tracker.TotalSecondsSpentInGame, 12.0, 16.0);
 	}
 
+	[Fact]
+	public void EachStartCountsASessionAndLogsThePreviousSessionsRuns()
+	{
+		string prefs = StartupJobTests.NewPrefs();
+		Player player = Boot(prefs);
+		Assert.Equal((1, 1), (Tracker.TotalSessions, Tracker.SessionsSinceLastLevelUp));
+		player.Run("click Continue");
+		RunTests.Start(player);
+		player.Quit();
+
+		Boot(prefs);
+		Assert.Equal((2, 2, 0), (Tracker.TotalSessions, Tracker.SessionsSinceLastLevelUp, Tracker.SessionStartGameCount));
+		Assert.Contains(FlurryAndroid.Calls, c => c.StartsWith("logEvent Sessions.SessionStatsInLevel.Global {RunsStartCount=1, DeathCount=0, SecondsInSession="));
+	}
+
 	// A new install a breath short of level 10 buys the field guide, runs into the mine, revives with LM, runs into the next obstacle, gives up and restarts.
 	[Fact]
 	public void ARunsDeathsReviveRefusedContinueCratesStageEndAndLevelUpAreCountedLoggedAndSavedAndTheLevelUpAsksForAReview()
@@ -153,8 +168,8 @@ public class ServicesTests
 		Assert.Contains("<ItemName>RATIONS</ItemName>", PlayerPrefs.GetString("up_persist"));
 
 		Boot(PlayerPrefs.FilePath);
-		Assert.Equal((1, 2, 2, 1, 1, 1), (Tracker.StartRunCount, Tracker.DeathCount, Tracker.SessionDeathCount, Tracker.ReviveCount, Tracker.RevivesInRun, Tracker.DeathScreenShownCount));
-		Assert.Equal(((double)d, d, 0), (Tracker.TotalDistanceTravelled, Tracker.MaxDistanceTravelledInSingleRun, Tracker.SessionsInLevel.Single()));
+		Assert.Equal((1, 2, 0, 1, 1, 1), (Tracker.StartRunCount, Tracker.DeathCount, Tracker.SessionDeathCount, Tracker.ReviveCount, Tracker.RevivesInRun, Tracker.DeathScreenShownCount));
+		Assert.Equal(((double)d, d, 1), (Tracker.TotalDistanceTravelled, Tracker.MaxDistanceTravelledInSingleRun, Tracker.SessionsInLevel.Single()));
 		Assert.Equal(crates, counts(Tracker.CratesPickedUp));
 		Assert.Contains(12, Tracker.OnboardingEvents);
 	}

@@ -35,7 +35,7 @@ public class DragPanelSnap : UnityEngine.MonoBehaviour
 			desiredPosition = GetNearest(currentPosition, snapSize);
 			//clamp
 			desiredPosition = UnityEngine.Mathf.Clamp(desiredPosition, ((transform.childCount -1) * snapSize*-1), zeroPosition);
-			SpringPanel.Begin(this.gameObject, new UnityEngine.Vector3(desiredPosition + offset, transform.position.y, transform.position.z), 10.0f);
+			SpringPanel.Begin(this.gameObject, new UnityEngine.Vector3(desiredPosition + offset, transform.localPosition.y, transform.localPosition.z), 10.0f);
 		}
 		
 		if (direction == DragPanelSnap.snapDir.vertical)
@@ -46,7 +46,7 @@ public class DragPanelSnap : UnityEngine.MonoBehaviour
 			
 			desiredPosition = UnityEngine.Mathf.Clamp(desiredPosition, zeroPosition - offset, (transform.childCount * snapSize) - snapSize);
 			
-			SpringPanel.Begin(this.gameObject, new UnityEngine.Vector3(transform.position.x, desiredPosition + offset, transform.position.z), 20.0f);
+			SpringPanel.Begin(this.gameObject, new UnityEngine.Vector3(transform.localPosition.x, desiredPosition + offset, transform.localPosition.z), 20.0f);
 		}
 
 	}

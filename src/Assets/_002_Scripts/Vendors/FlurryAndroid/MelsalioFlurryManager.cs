@@ -25,6 +25,8 @@ public class AnalyticsManager : MonoSingleton<AnalyticsManager>
 
 	public bool AdOpenned { get; set; }
 
+	public static event Action OnSessionStartedEvent = delegate {};
+
 	bool shouldSendEventsToDebug;
 	public bool ShouldSendEventsToDebug {
 		get {
@@ -71,6 +73,7 @@ public class AnalyticsManager : MonoSingleton<AnalyticsManager>
 	{
 		FlurryAndroid.onStartSession (this.flurryKey, true, true, true);
 		FlurryAndroid.setLogEnabled (!false);
+		OnSessionStartedEvent ();
 	}
 	
 	public void LogIapEvent(StorePurchase transactionItem, string localCost, string localCurrency, string paymentProvider, string itemID) {

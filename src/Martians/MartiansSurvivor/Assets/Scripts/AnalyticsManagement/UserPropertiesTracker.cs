@@ -130,6 +130,9 @@ public class UserPropertiesTracker
         // Listen for start game
         GameState.DoStartGame += this.HandleDoStartGame;
 
+        // Listen for the analytics session start
+        AnalyticsManager.OnSessionStartedEvent += this.HandleOnSwrveSessionStartedEvent;
+
         // Listen for level up event
         StageCompleteController.OnLevelUpEvent += this.HandleLevelUpEvent;
 
