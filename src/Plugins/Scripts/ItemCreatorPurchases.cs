@@ -89,8 +89,11 @@ public class ItemCreatorPurchases : MonoBehaviour {
 		settings.XmlResolver = null;
 		XmlReader reader = XmlReader.Create(stream, settings);
 		
-		purchases = serializer.Deserialize(reader) as StorePurchases;
-		stream.Close();
+		try {
+			purchases = serializer.Deserialize(reader) as StorePurchases;
+		} finally {
+			stream.Close();
+		}
 		
 		for(int i = 0; i<purchases.purchases.Count; i++) {
 			MonoBehaviour.print(purchases.purchases[i].itemName + " loaded into list.");

@@ -81,8 +81,11 @@ public class LevelCreatorXML : MonoBehaviour {
 		settings.XmlResolver = null;
 		XmlReader reader = XmlReader.Create(stream, settings);
 		
-		xmlLevels = serializer.Deserialize(reader) as Levels;
-		stream.Close();
+		try {
+			xmlLevels = serializer.Deserialize(reader) as Levels;
+		} finally {
+			stream.Close();
+		}
 		
 		for(int i = 0; i<xmlLevels.levels.Count; i++) {
 			MonoBehaviour.print(xmlLevels.levels[i].LevelProperty + " loaded into list.");

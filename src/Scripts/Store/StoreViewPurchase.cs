@@ -28,7 +28,7 @@ public class StoreViewPurchase : MonoBehaviour
 		
 		if(store == null && FindObjectOfType(typeof(StoreController))!=null)
 		{
-			store = FindObjectOfType(typeof(StoreController)) as GameObject;
+			store = ((StoreController)FindObjectOfType(typeof(StoreController))).gameObject;
 		}
 		
 		if(store == null)

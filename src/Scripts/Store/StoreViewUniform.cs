@@ -261,9 +261,12 @@ public class StoreViewUniform : MonoBehaviour
 
 			UpdateLayout();
 			
-		}else
+		}else if(thisInfo.currencyType==CurrencyTypeEnum.living_metal)
 		{
 			store.GetComponent<StoreController>().notEnoughLM.SetActive(true);
+		}else
+		{
+			store.GetComponent<StoreController>().notEnoughRC.SetActive(true);
 		}
 	}
 	

@@ -254,11 +254,11 @@ public class StoreViewUpgrade : MonoBehaviour
 				}
 				
 				store.GetComponent<StoreController>().PlayUpgradePurchasedSFX();
+				OnItemUpgradedEvent(thisInfo);
 			}else
 			{
 				store.GetComponent<StoreController>().notEnoughRC.SetActive(true);
 			}
-			OnItemUpgradedEvent(thisInfo);
 			Initialize(thisInfo);
 		}
 	}

@@ -391,7 +391,7 @@ public class ResourceLoader: MonoSingleton <ResourceLoader>
 			if(itemResources.ContainsKey(key))
 			{
 				var cost = gameItem.powerupCost;
-				int.TryParse(itemResources[key], out cost );
+				if(!int.TryParse(itemResources[key], out cost )) cost = gameItem.powerupCost;
 				gameItem.powerupCost = Mathf.Clamp(cost, 0, cost);
 			}
 
@@ -403,14 +403,14 @@ public class ResourceLoader: MonoSingleton <ResourceLoader>
 				if(itemResources.ContainsKey(key))
 				{
 					//Split semi colon seperated ids into array
-					var upgradeCosts = itemResources[key].Split( semicolonSeparator, gameItem.upgradeCosts.Length );
+					var upgradeCosts = itemResources[key].Split( semicolonSeparator );
 					
 					if(upgradeCosts.Length == gameItem.upgradeCosts.Length)
 					{
 						for(int j=0; j<gameItem.upgradeCosts.Length; j++)
 						{
 							var upgradeCost = gameItem.upgradeCosts[j];
-							int.TryParse(upgradeCosts[j], out upgradeCost );
+							if(!int.TryParse(upgradeCosts[j], out upgradeCost )) upgradeCost = gameItem.upgradeCosts[j];
 							gameItem.upgradeCosts[j] = Mathf.Clamp(upgradeCost, 0, upgradeCost);
 						}
 					}
@@ -429,7 +429,7 @@ public class ResourceLoader: MonoSingleton <ResourceLoader>
 				if(itemResources.ContainsKey(key))
 				{
 					//Split semi colon seperated ids into array
-					var effect = itemResources[key].Split( semicolonSeparator, gameItem.effect.Length );
+					var effect = itemResources[key].Split( semicolonSeparator );
 
 					if(effect.Length == gameItem.effect.Length)
 					{
@@ -835,7 +835,7 @@ public class ResourceLoader: MonoSingleton <ResourceLoader>
 				var distanceString = splits[1];
 
 				var distance = -9999;
-				int.TryParse(distanceString, out distance );
+				if(!int.TryParse(distanceString, out distance )) distance = -9999;
 
 				if(distance < 0) 
 				{
@@ -843,7 +843,7 @@ public class ResourceLoader: MonoSingleton <ResourceLoader>
 				}
 
 				var multiplier = 1f;
-				float.TryParse(kvp.Value, out multiplier );
+				if(!float.TryParse(kvp.Value, out multiplier )) multiplier = 1f;
 
 				if(multiplier < 0) 
 				{

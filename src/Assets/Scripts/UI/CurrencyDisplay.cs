@@ -77,11 +77,11 @@ public class CurrencyDisplay : MonoBehaviour {
   }
 
   public void addDifferencRC() {
-    addRC(MonoSingleton<ResourceLoader>.Instance.CachedGameplayVars.RationCards - (int)rcDisplayed);
+    addRC(MonoSingleton<ResourceLoader>.Instance.CachedGameplayVars.RationCards - (int)rcTarget);
   }
 
   public void addDifferencLM() {
-    addLM(MonoSingleton<ResourceLoader>.Instance.CachedGameplayVars.LivingMetal - (int)lmDisplayed);
+    addLM(MonoSingleton<ResourceLoader>.Instance.CachedGameplayVars.LivingMetal - (int)lmTarget);
   }
   public void addRC(int amountToAdd) {
 

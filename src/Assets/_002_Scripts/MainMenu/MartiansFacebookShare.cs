@@ -21,6 +21,7 @@ public class MartiansFacebookShare : MonoBehaviour {
 
 	void OnDestroy () {
 		FacebookManager.shareDialogSucceededEvent -= HandleshareDialogSucceededEvent;
+		FacebookManager.sessionOpenedEvent -= sessionOpenedEvent;
 	}
 
 	void OnFacebookShare () {
@@ -40,6 +41,7 @@ public class MartiansFacebookShare : MonoBehaviour {
 		{
 			FacebookAndroid.showFacebookShareDialog(parameters);
 		}else{
+			FacebookManager.sessionOpenedEvent -= sessionOpenedEvent;
 			FacebookManager.sessionOpenedEvent += sessionOpenedEvent;	
 			FacebookAndroid.login();
 		}

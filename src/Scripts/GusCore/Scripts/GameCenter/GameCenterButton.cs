@@ -22,6 +22,8 @@ public class GameCenterButton : MonoBehaviour
 		{
 			PlayGameServices.authenticate();
 
+			GPGManager.authenticationSucceededEvent -= playerAuthenticated;
+			GPGManager.authenticationFailedEvent -= playerFailedToAuthenticate;
 			GPGManager.authenticationSucceededEvent += playerAuthenticated;
 			GPGManager.authenticationFailedEvent += playerFailedToAuthenticate;
 		}

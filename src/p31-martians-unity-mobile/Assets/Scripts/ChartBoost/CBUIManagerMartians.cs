@@ -40,7 +40,7 @@ public class CBUIManagerMartians : MonoSingleton<CBUIManagerMartians>
 
     }
     
-    void OnDisable()
+    void OnDestroy()
     {
         // listen for the mathod failing to load urls
         ChartboostAndroidManager.didFailToLoadUrlEvent -= this.failToLoadInterstitialEvent;

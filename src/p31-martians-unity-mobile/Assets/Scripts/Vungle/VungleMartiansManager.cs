@@ -14,6 +14,13 @@ public class VungleMartiansManager : MonoBehaviour
         Vungle.onAdViewedEvent += onAdViewedEvent;
     }
 
+    void OnDestroy()
+    {
+        Vungle.onAdStartedEvent -= onAdStartedEvent;
+        Vungle.onAdEndedEvent -= onAdEndedEvent;
+        Vungle.onAdViewedEvent -= onAdViewedEvent;
+    }
+
     void onAdStartedEvent()
     {
         Debug.LogWarning("onAdStartedEvent");
