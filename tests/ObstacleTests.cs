@@ -115,6 +115,22 @@ public class ObstacleTests
 		Assert.True(spider.transform.position.z > start.z + 8f && spider.transform.position.x < -5f);
 	}
 
+	// Armoured, Gus runs through the spider's legs upright: no SPIDER_SLIDE for it.
+	[Fact]
+	public void RunningUprightThroughASpiderEarnsNoSpiderSlide()
+	{
+		Player player = RunTests.Boot();
+		Vars.playerLevel = ResourceLoader.Instance.CachedGameplayModifiers.Level2Unlock;
+		foreach (string command in new[] { "click Settings", "click Back", "click Level2", "wait 5", "click Skip", "wait 0.5", "click Skip" })
+			player.Run(command);
+		Spawner.ApplyPowerup(GameItemType.ARMOUR);
+		Transform spider = Find("forest_a(Clone)/Spider").transform;
+		Gus.transform.position = new Vector3(spider.position.x, Gus.transform.position.y, spider.position.z - 6f);
+		Until(player, spider.position.z + 1f);
+		Assert.False(Gus.isDead);
+		Assert.DoesNotContain(Id.SPIDER_SLIDE, Ids);
+	}
+
 	[Fact]
 	public void CratesInTheCentreAreCollectedForTheirRewardAndAPowerupCrateAppliesItsPowerup()
 	{

@@ -133,6 +133,34 @@ public class StageEndTests
 		Assert.Contains("Level1Achievements \"5/5\"", player.Show());
 	}
 
+	// At the last level the experience bar fills short of a level-up; an achievement bar of the small size stays within its 262.
+	[Fact]
+	public void AtTheLastLevelTheResultsEndWithoutALevelUpAndTheBarsStayInTheirFrames()
+	{
+		Player player = Ended(() => { Vars.playerLevel = 12; Vars.experience = 999999990; }, 450);
+		Results(player);
+		Assert.True(Enabled());
+		Assert.Equal((12, "12", 999999990 + 1350), (Vars.playerLevel, Text("PlayerLevel"), Vars.experience));
+		Assert.InRange(GameObject.Find(End + "ExpBar/Bar").transform.localScale.x, 300f, 332f);
+		Assert.InRange(GameObject.Find(End + "Achievements/Achievement2/XPBar/Bar").transform.localScale.x, 0.85f * 262f, 262f);
+	}
+
+	// A second Start in a session leaves one completion handler on the shared achievements: a completion is recorded once.
+	[Fact]
+	public void AfterASecondStartACompletedAchievementIsRecordedOnce()
+	{
+		Player player = Ended();
+		Results(player);
+		ResourceLoader.Instance.CachedDailyRewards.lastRewardGranted = DateTime.Now;
+		player.Run("click " + End + "MainMenu");
+		player.Wait(1f);
+		player.Run("click Start");
+		player.Wait(3f);
+		player.Run("click Skip");
+		Results(GiveUp(player, 500));
+		Assert.Equal(new[] { 2 }, ResourceLoader.Instance.CachedAchievementProgress.CompletedIds("1"));
+	}
+
 	// Shared on the second run's stage end: the first screen's buttons, gone with their scene, hear nothing.
 	[Fact]
 	public void TheFirstShareOnTwitterCreditsLivingMetalAndSaysThanksAndAFacebookShareThenCreditsNothing()

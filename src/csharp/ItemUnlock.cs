@@ -96,6 +96,10 @@ public class ItemUnlock : MonoBehaviour {
 		{
 			newIcon.SetActive(true);
 		}
+		else
+		{
+			newIcon.SetActive(false);
+		}
 		
 		Animation itemAnim = itemModel.GetComponentInChildren<Animation>();
 		

@@ -42,7 +42,7 @@ public class AchievementExpBar : MonoBehaviour
 
 	public void Reset(float startingPercent, float endingPercent)
 	{
-		fullWidth = 380f;
+		fullWidth = barSize == XPBarSize.Small ? completeSizeSmall.x : 380f;
 		completeSize = new Vector3(fullWidth, 44f, 1f);
 		SetWidth(startingPercent);
 

@@ -233,7 +233,10 @@ public class StageEndAchievement : MonoBehaviour
 
 		data = MonoSingleton<AchievementsManager>.Instance.GetAchievement(achievementID);
 
-		data.collectionCount = temp.CollectionCount;
+		if(temp != null)
+		{
+			data.collectionCount = temp.CollectionCount;
+		}
 
 		
 		labelTitle.text = data.achievementName;

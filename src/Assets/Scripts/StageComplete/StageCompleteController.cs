@@ -219,7 +219,7 @@ public class StageCompleteController : MonoBehaviour
 	private void StartAnimations()
 	{
 		float expPercent;
-		if(this.expCurrent >= this.expForLevelup)
+		if(this.expCurrent >= this.expForLevelup && !isMaxLevel)
 		{
 			this.expCurrent -= this.expForLevelup;
 			OnLevelUpEvent(playerLevel);
@@ -247,7 +247,7 @@ public class StageCompleteController : MonoBehaviour
 		else
 		{
 			expPercent = (float)this.expCurrent / (float)this.expForLevelup;
-			expPercent = Mathf.Clamp(expPercent, 0.01f, 1.0f);
+			expPercent = Mathf.Clamp(expPercent, 0.01f, isMaxLevel ? 0.99f : 1.0f);
 			this.expBar.tweenTargets.Add(expPercent);
 		}
 		this.expBar.Go();

@@ -44,6 +44,12 @@ public class StageCompleteExpBar : MonoBehaviour
                 float target = Mathf.Clamp(this.tweenTargets[0], 0.001f, 1.0f);
                 this.TweenToWidth(target);
             }
+            else
+            {
+                this.tweenTargets.RemoveAt(0);
+                this.Go();
+                return;
+            }
 			this.tweenTargets.RemoveAt(0);
 		}
 		else

@@ -110,6 +110,7 @@ public class AchievementsManager : MonoSingleton<AchievementsManager>
             Achievement achievement = GetAchievement(activeAchievements[i].Id);
             achievement.collectionCount = activeAchievements[i].CollectionCount;
 
+            achievement.onAchievementComplete -= this.onAchievementComplete;
             achievement.onAchievementComplete += this.onAchievementComplete;
             currentAchievements.Add(achievement);
         }

@@ -41,7 +41,7 @@ public class AchievementsTrigger : MonoBehaviour
         }
 
         if (achieveID != GameItemAchievementId.JUMP && achieveID != GameItemAchievementId.BARBEDWIRE_JUMP && achieveID != GameItemAchievementId.TREE_JUMP &&
-            achieveID != GameItemAchievementId.SLIDE && achieveID != GameItemAchievementId.BARBEDWIRE_SLIDE && achieveID != GameItemAchievementId.TREE_SLIDE &&
+            achieveID != GameItemAchievementId.SLIDE && achieveID != GameItemAchievementId.BARBEDWIRE_SLIDE && achieveID != GameItemAchievementId.SPIDER_SLIDE && achieveID != GameItemAchievementId.TREE_SLIDE &&
             achieveID != GameItemAchievementId.OBSTACLE_JUMP && achieveID != GameItemAchievementId.OBSTACLE_SLIDE)
             AchievementsManager.Instance.AddId(achieveID);
     }

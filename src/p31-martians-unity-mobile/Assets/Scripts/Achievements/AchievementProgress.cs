@@ -117,9 +117,7 @@ public class AchievementProgress
 	}
 	
 	public void ClearSystemAchievements() {
-		this.currentAchievements.Clear();
-		this.currentAchievements_2.Clear();
-		this.currentAchievements_3.Clear();
 		this.currentSystemAchievements.Clear();
+		this.completedSystemAchievements.Clear();
 	}
 }
