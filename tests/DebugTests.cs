@@ -157,6 +157,9 @@ public class DebugTests
 			Assert.True(Get<Rigidbody>("Martian").velocity.z > 1f);
 			Assert.Equal(At("Martian"), At("CatchZone"));
 			Assert.InRange(soldier.transform.position.z - At("ChaseCam").z, 7f, 9f);
+			soldier.movementDirection.x = 0.2f;
+			player.Wait(0.5f);
+			Assert.InRange(soldier.rigidbody.velocity.x, 0.5f, 1.05f);
 			player.Run("click Pause");
 			player.Run("click Info");
 			Assert.Equal((true, false), (GameObject.Find("InfoScreen") != null, GameObject.Find("PauseScreen") != null));

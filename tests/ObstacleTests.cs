@@ -189,6 +189,15 @@ public class ObstacleTests
 		Assert.Equal(0, Damage.stunPreventionCount);
 		Assert.DoesNotContain("attachment_", player.Show());
 		Assert.Equal(GusHeadType.GAS_MASK, Gus.GetComponent<GusHeadStyle>().curHead);
+		Spawner.ApplyPowerup(GameItemType.COMPASS);
+		player.Wait(1f);
+		Spawner.ApplyPowerup(GameItemType.ARMOUR);
+		player.Wait(0.5f);
+		Assert.Equal(0f, Gus.fastForwardSpeed);
+		player.Wait(3.5f);
+		Spawner.ApplyPowerup(GameItemType.ARMOUR);
+		player.Wait(6f);
+		Assert.True(Run.INVINCIBLE);
 	}
 
 	[Fact]
@@ -329,6 +338,20 @@ public class ObstacleTests
 		Until(player, mine.position.z + 1f, 1f);
 		Assert.True(Gus.isDead);
 		Assert.InRange(mine.position.z - Gus.transform.position.z, 0f, 1.25f);
+	}
+
+	// An animator whose running collider is 2 high, centred at 1: running into the high wire is no slide.
+	[Fact]
+	public void RunningIntoTheHighWireEarnsNoSlide()
+	{
+		Player player = Running();
+		Until(player, 52f);
+		Transform wire = Find("trench_b(Clone)/BarbedWireHigh").transform;
+		Gus.transform.position = new Vector3(wire.position.x, Gus.transform.position.y, wire.position.z - 8f);
+		Gus.animController.anim.SetFloat("ColliderHeight", 2f);
+		Until(player, wire.position.z + 1f);
+		Assert.True(Damage.stunAnimationTime > 0f);
+		Assert.DoesNotContain(Id.SLIDE, Ids);
 	}
 
 	[Fact]

@@ -83,6 +83,17 @@ public class RunTests
 		Assert.True(clusters.lastCluster.transform.position.z > Gus.transform.position.z + 60f);
 	}
 
+	// Two clusters passed in one frame while the next package still loads (as Unity's loads last frames): both spawn from it.
+	[Fact]
+	public void ClustersPassedWhileTheNextPackageLoadsBothSpawnFromIt()
+	{
+		Player player = Start(Boot());
+		foreach (string trigger in new[] { "start_trench(Clone)/SPAWN_CLUSTER", "start_record(Clone)/RECORD_DISTANCE" })
+			GameObject.Find(trigger).SendMessage("OnTriggerEnter", Gus.collisionProxy.capsule);
+		player.Wait(0.5f);
+		Assert.NotNull(GameObject.Find("nomansland_b(Clone)"));
+	}
+
 	[Fact]
 	public void EachSchemeSteersAndJumpsAndSlidesBySwipeAndTheKeyboardWorksInEach()
 	{
@@ -246,6 +257,9 @@ public class RunTests
 		Assert.False(RenderSettings.fog);
 		GameQualitySettings.ChangeGameQuality(GameQuality.HIGH);
 		Assert.True(RenderSettings.fog);
+		((LevelTheme)UnityEngine.Object.FindObjectOfType(typeof(LevelTheme))).bUseFog = false;
+		GameQualitySettings.ChangeGameQuality(GameQuality.HIGH);
+		Assert.False(RenderSettings.fog);
 	}
 
 	// The engine with the game's data loaded and the cluster packages registered, no scene.
@@ -344,6 +358,8 @@ public class RunTests
 			Assert.IsType(style, config.GetInput());
 			Assert.Equal(saved, config.currentStyleIndex);
 		}
+		Vars.inputConfig = 0;
+		Assert.IsType<InputStyleTilt>(new InputConfig().GetInput());
 	}
 
 	[Fact]

@@ -32,10 +32,11 @@ public class PlayerMotor : MonoBehaviour
         isGrounded = _isGrounded();
 
         // Calculate how fast we should be moving
-        movementDirection.x *= speedX;
+        Vector3 movement = movementDirection;
+        movement.x *= speedX;
 
         // Apply a force that attempts to reach our target velocity
-        Vector3 offset = movementDirection + Vector3.forward * speedZ;
+        Vector3 offset = movement + Vector3.forward * speedZ;
         Vector3 velocityChange = (offset - rigidbody.velocity);
 
         if (!isGrounded)

@@ -29,8 +29,8 @@ public class GusAnimationController : MonoBehaviour {
 	
 	public GusSounds sounds;
 	
-	public bool isSlidingAnimation { get { return colliderHeight < 1.95f && colliderCenter.y < 1.0f; } }
-	public bool isJumpAnimation { get { return colliderHeight < 1.95f && colliderCenter.y > 1.0f; } }
+	public bool isSlidingAnimation { get { return colliderHeight < 1.95f * .85f && colliderCenter.y < 1.0f * .9f; } }
+	public bool isJumpAnimation { get { return colliderHeight < 1.95f * .85f && colliderCenter.y > 1.0f * .9f; } }
 
 	static int locoState = Animator.StringToHash("Base Layer.Running");
 	static int jumpState = Animator.StringToHash("Base Layer.Jump");

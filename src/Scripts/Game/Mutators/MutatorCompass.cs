@@ -124,6 +124,7 @@ public class MutatorCompass : AbstactMutator {
 		
 		public override void Detach()
 		{
+			StopCoroutine("FastForwardTimer");
 			MonoSingleton<GameCamera>.Instance.targetFOV = MonoSingleton<GameCamera>.Instance.defaultFOV;
 			
 			if (attachment != null)
@@ -143,5 +144,6 @@ public class MutatorCompass : AbstactMutator {
 				tvars.playerControllerScript.fastforwarding = false;
 				tvars.playerControllerScript.fastForwardSpeed = 0;
 			}	
+			Destroy(this);
 		}
 	}

@@ -80,7 +80,7 @@ public class MutatorMartianArmor : AbstactMutator {
 	
 	public override void Detach()
 	{
-		
+		StopCoroutine("MakeInvincibleFor");
 		tvars.INVINCIBLE = false;
 		
 		if (attachment != null)
@@ -90,5 +90,6 @@ public class MutatorMartianArmor : AbstactMutator {
 		}
 		
 		if (tvars.playerControllerScript != null) tvars.playerControllerScript.lockGroundPosition = false;	
+		Destroy(this);
 	}
 }

@@ -19,12 +19,12 @@ public class Continue : UnityEngine.MonoBehaviour
 	{
 	    pVars = MonoSingleton<ResourceLoader>.Instance.CachedGameplayVars;
 	    continueCounter = countDownFrom;
-		ReviveOptions();
-        InvokeRepeating("Tick", 1, 1);
-        counterLabel.text = continueCounter.ToString();
         
         //Set Items
         items = MonoSingleton<ResourceLoader>.Instance.CachedGameItems;
+		ReviveOptions();
+        InvokeRepeating("Tick", 1, 1);
+        counterLabel.text = continueCounter.ToString();
         ResourceLoader.GameItemsUpdatedEvent += HandleGameItemsUpdatedEvent;
 	}
 	
@@ -131,5 +131,10 @@ public class Continue : UnityEngine.MonoBehaviour
     private void HandleGameItemsUpdatedEvent(GameItems updatedGameItems)
     {
         items = updatedGameItems;
+    }
+
+    void OnDestroy()
+    {
+        ResourceLoader.GameItemsUpdatedEvent -= HandleGameItemsUpdatedEvent;
     }
 }

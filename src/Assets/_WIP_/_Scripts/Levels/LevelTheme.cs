@@ -36,10 +36,10 @@ public class LevelTheme : MonoBehaviour {
 				RenderSettings.fog = false;
 				break;
 			case GameQuality.MED:
-				RenderSettings.fog = true;
+				RenderSettings.fog = bUseFog;
 				break;
 			case GameQuality.HIGH:
-				RenderSettings.fog = true;
+				RenderSettings.fog = bUseFog;
 				break;
 		}
 	}

@@ -74,7 +74,7 @@ public class InputConfig
 		CheckOrientation();
 		changedStyleIndex = MonoSingleton<ResourceLoader>.Instance.CachedGameplayVars.inputConfig;
 		
-		if( changedStyleIndex != currentStyleIndex ) 
+		if( changedStyleIndex != currentStyleIndex || currentStyle == null ) 
 		{
 			ChangeInputStyle( changedStyleIndex );
 		}

@@ -182,13 +182,16 @@ public class ClusterController : MonoBehaviour
 		// No items available in the sequence - find the next one in our list and continue from there
 		if(currentSequence.availableClusters == 0)
 		{
-			if(cachedSequences.ContainsKey(currentSequence.nextSequence)){
-				currentSequence = cachedSequences[currentSequence.nextSequence] as ClusterSequence;
+			string next = currentSequence.nextSequence;
+			if(cachedSequences.ContainsKey(next) && cachedSequences[next] != null){
+				currentSequence = cachedSequences[next] as ClusterSequence;
 				currentSequence.ResetClusterSequence();
 				
 			}else{
-				yield return StartCoroutine(LoadSequence(currentSequence.nextSequence));
-				currentSequence = cachedSequences[currentSequence.nextSequence] as ClusterSequence;
+				// Load it, or wait while an earlier spawn still loads it
+				yield return StartCoroutine(LoadSequence(next));
+				while(cachedSequences[next] == null) yield return null;
+				currentSequence = cachedSequences[next] as ClusterSequence;
 			}
             
 
