@@ -66,7 +66,7 @@ public class Player
 			case "show": return Show();
 			default: return "unknown command: " + commandLine + "\n";
 			}
-		} catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException) {
+		} catch (Exception e) when (e is FormatException || e is OverflowException || e is IndexOutOfRangeException || e is ArgumentException) {
 			return "bad command: " + commandLine + "\n";
 		}
 		return "";

@@ -315,7 +315,7 @@ public static class Obstacles
 			string state = string.Format(CultureInfo.InvariantCulture, "x {0:0.#} z {1:0.#}", p.x, p.z);
 			Animator animator = GetComponent<Animator>();
 			Animation anim = GetComponent<Animation>();
-			ParticleSystem particles = gameObject.GetComponentInChildren<ParticleSystem>();
+			ParticleSystem particles = System.Array.Find(gameObject.GetComponentsInChildren<ParticleSystem>(), ps => ps.name != "Trail");
 			if (animator != null && animator.GetBool("bAttacking"))
 				state += " attacking";
 			if (anim != null && anim.IsPlaying(anim.clip.name))

@@ -131,10 +131,10 @@ public class InGameUI : MonoBehaviour
 			pauseScreen.transform.localScale = new Vector3(.775f,.775f,.775f);
 		}else{
 			pauseScreen.SetActive(true);
-			pauseButton.SetActive(false);
-			this.distanceCounter.gameObject.SetActive(false);
-			this.currencyDisplay.gameObject.SetActive(false);
-		}		
+		}
+		pauseButton.SetActive(false);
+		this.distanceCounter.gameObject.SetActive(false);
+		this.currencyDisplay.gameObject.SetActive(false);
 	}
 	
 	IEnumerator StartTimeDialation() {

@@ -125,7 +125,7 @@ public class GameCamera : MonoSingleton<GameCamera>
 				camRot_y = rot_y;
 				camHeight = h;
 		
-				Vector3 targetPos = transform.position;
+				Vector3 targetPos = followTarget.position;
 				targetPos -= Quaternion.Euler(new Vector3(0, camRot_y, 0)) * Vector3.forward * dist;
 				targetPos.y = camHeight;
 		

@@ -6,6 +6,7 @@ public class PersistentMusic : MonoSingleton<PersistentMusic> {
 	public AudioClip playerDeathSound;
 	public bool isPlaying;
 	float targetVolume = 0f;
+	float targetGameVolume = 0f;
 	bool soundEnabled { get { return ResourceLoader.Instance.CachedGameplayVars.sound; }}
 
 	public AudioSource gameMusic;
@@ -88,11 +89,11 @@ public class PersistentMusic : MonoSingleton<PersistentMusic> {
 		float tmp = 0f;
 		float startVolume = gameMusic.volume;
 		while (tmp < t) {
-			targetVolume = Mathf.Lerp(startVolume,v,tmp/t);
+			targetGameVolume = Mathf.Lerp(startVolume,v,tmp/t);
 			tmp += Time.deltaTime;
 			yield return null;
 		}
-		targetVolume = v;
+		targetGameVolume = v;
 		
 		if (bStop) {
 			gameMusic.Stop();
@@ -113,7 +114,7 @@ public class PersistentMusic : MonoSingleton<PersistentMusic> {
 			isPlaying = gameMusic.isPlaying;
 			
 			if (soundEnabled) {
-				gameMusic.volume = targetVolume;
+				gameMusic.volume = targetGameVolume;
 			}
 		}
 	}

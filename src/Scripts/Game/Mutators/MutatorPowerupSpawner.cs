@@ -150,7 +150,7 @@ public class MutatorPowerupSpawner : MonoBehaviour {
 				n = spawnNodes[index];
 				
 			    int tries = 0; //make sure we don't loop forever
-				while ((n != null) && (tries < spawnNodes.Length))
+				while ((n == null) && (tries < spawnNodes.Length))
 				{
 					index = (++index) % spawnNodes.Length;
 					n = spawnNodes[index];

@@ -75,6 +75,7 @@ public class PowerupManager : UnityEngine.MonoBehaviour
     		{
 			    scaleFactor.x = 924.3f;
     		}
+    		s_background.transform.localScale = scaleFactor;
 	
     		PositionItems();
 	    }

@@ -20,6 +20,7 @@ public class SpiderMovingObstacle : ResetableGameObject, IResetableGameObject {
 
 	public MovementType movementType = MovementType.Roaming;
 	public float speed = 9f;
+	private float startSpeed;
 	public float rotationSpeed = 5f;
 	private Vector3 currentGoal;
 	private int currentGoalIndex;
@@ -33,6 +34,7 @@ public class SpiderMovingObstacle : ResetableGameObject, IResetableGameObject {
 	// Use this for initialization
 	void Awake() {
 		attackTrigger.onGameObjectHit += PlayAttackAnimation;
+		startSpeed = speed;
 
 		if(pathnodeContainer!= null) {
 
@@ -160,9 +162,10 @@ public class SpiderMovingObstacle : ResetableGameObject, IResetableGameObject {
 
 	public override void ResetGameState() {
 		currentGoalIndex = 1;
+		speed = startSpeed;
 
 		if(pathnodes!=null) {
-			currentGoalIndex = UnityEngine.Random.Range(0, pathnodes.Count);
+			currentGoalIndex = movementType == MovementType.Roaming ? UnityEngine.Random.Range(0, pathnodes.Count) : 0;
 			transform.localPosition = pathnodes[0].parent.localPosition + pathnodes[0].localPosition;
 		}
 		
