@@ -186,6 +186,7 @@ public class DebugTests
 		Assert.Equal(new[] { "snd_uiClick_1" }, played.Where(n => n.StartsWith("snd_ui")));
 	}
 
+	// Under a parent offset from the origin, the list keeps its other axes.
 	[Fact]
 	public void DragPanelSnapSpringsTheListToTheNearestRowWithinItsEndsOnceThePointerIsReleased()
 	{
@@ -194,6 +195,7 @@ public class DebugTests
 		player.Run("click Store");
 		player.Run("click TabUniforms");
 		Transform list = GameObject.Find("UniformsGrid").transform;
+		list.parent.localPosition = new Vector3(40f, 0f, -10f);
 		foreach ((float dragged, float snapped) in new[] { (300f, 185f), (-60f, 0f), (5000f, (list.childCount - 1) * 185f) }) {
 			list.localPosition = new Vector3(0f, dragged, 0f);
 			player.Run("touch 640 360");
@@ -201,23 +203,7 @@ public class DebugTests
 			Assert.Equal(dragged, list.localPosition.y);
 			player.Run("touch");
 			player.Wait(1f);
-			Assert.Equal(snapped, list.localPosition.y);
+			Assert.Equal(new Vector3(0f, snapped, 0f), list.localPosition);
 		}
-	}
-
-	[Fact]
-	public void DragPanelSnapMovesTheListOnlyAlongItsAxisUnderAnOffsetParent()
-	{
-		StoreTests.Isolate();
-		Player player = RunTests.Boot();
-		player.Run("click Store");
-		player.Run("click TabUniforms");
-		Transform list = GameObject.Find("UniformsGrid").transform;
-		list.parent.localPosition = new Vector3(40f, 0f, -10f);
-		list.localPosition = new Vector3(0f, 300f, 0f);
-		player.Run("touch 640 360");
-		player.Run("touch");
-		player.Wait(1f);
-		Assert.Equal(new Vector3(0f, 185f, 0f), list.localPosition);
 	}
 }

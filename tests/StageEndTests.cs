@@ -145,23 +145,7 @@ public class StageEndTests
 		Assert.InRange(GameObject.Find(End + "Achievements/Achievement2/XPBar/Bar").transform.localScale.x, 0.85f * 262f, 262f);
 	}
 
-	// A second Start in a session leaves one completion handler on the shared achievements: a completion is recorded once.
-	[Fact]
-	public void AfterASecondStartACompletedAchievementIsRecordedOnce()
-	{
-		Player player = Ended();
-		Results(player);
-		ResourceLoader.Instance.CachedDailyRewards.lastRewardGranted = DateTime.Now;
-		player.Run("click " + End + "MainMenu");
-		player.Wait(1f);
-		player.Run("click Start");
-		player.Wait(3f);
-		player.Run("click Skip");
-		Results(GiveUp(player, 500));
-		Assert.Equal(new[] { 2 }, ResourceLoader.Instance.CachedAchievementProgress.CompletedIds("1"));
-	}
-
-	// Shared on the second run's stage end: the first screen's buttons, gone with their scene, hear nothing.
+	// Shared on the second run's stage end: the first screen's buttons, gone with their scene, hear nothing; the shared achievements hold one completion handler each, so its completion is recorded once.
 	[Fact]
 	public void TheFirstShareOnTwitterCreditsLivingMetalAndSaysThanksAndAFacebookShareThenCreditsNothing()
 	{
@@ -173,7 +157,8 @@ public class StageEndTests
 		player.Run("click Start");
 		player.Wait(3f);
 		player.Run("click Skip");
-		Results(GiveUp(player));
+		Results(GiveUp(player, 500));
+		Assert.Equal(new[] { 2 }, ResourceLoader.Instance.CachedAchievementProgress.CompletedIds("1"));
 		int d = Run.DistanceTraveled;
 		int lm = Vars.LivingMetal, reward = ResourceLoader.Instance.CachedSocialText.LivingMetalRewardQuantity;
 		TwitterAndroid.Calls.Clear();
