@@ -79,13 +79,20 @@ public class ObstacleTests
 		Assert.Contains("Crater [fx_crater]", player.Show());
 	}
 
-	[Fact]
-	public void InTheForestSpidersAttackWhenGusComesCloseTheChaseSpiderWalksItsPathToAPerfectEndAndATentacleKills()
+	// A new install at the level that unlocks level 2 starts it from the main menu: Gus runs in the forest.
+	static Player Level2()
 	{
 		Player player = RunTests.Boot();
 		Vars.playerLevel = ResourceLoader.Instance.CachedGameplayModifiers.Level2Unlock;
 		foreach (string command in new[] { "click Settings", "click Back", "click Level2", "wait 5", "click Skip", "wait 0.5", "click Skip" })
 			player.Run(command);
+		return player;
+	}
+
+	[Fact]
+	public void InTheForestSpidersAttackWhenGusComesCloseTheChaseSpiderWalksItsPathToAPerfectEndAndATentacleKills()
+	{
+		Player player = Level2();
 		Gus.fastForwardSpeed = 8f;
 		Func<string, Animator> anim = path => Find(path).GetComponent<Animator>();
 		Until(player, 38f);
@@ -119,10 +126,7 @@ public class ObstacleTests
 	[Fact]
 	public void RunningUprightThroughASpiderEarnsNoSpiderSlide()
 	{
-		Player player = RunTests.Boot();
-		Vars.playerLevel = ResourceLoader.Instance.CachedGameplayModifiers.Level2Unlock;
-		foreach (string command in new[] { "click Settings", "click Back", "click Level2", "wait 5", "click Skip", "wait 0.5", "click Skip" })
-			player.Run(command);
+		Player player = Level2();
 		Spawner.ApplyPowerup(GameItemType.ARMOUR);
 		Transform spider = Find("forest_a(Clone)/Spider").transform;
 		Gus.transform.position = new Vector3(spider.position.x, Gus.transform.position.y, spider.position.z - 6f);
@@ -312,13 +316,20 @@ public class ObstacleTests
 		Assert.True(Gus.isDead);
 	}
 
+	// Runs to trench_b and puts Gus in its lane 8 m before the high wire; returns the wire.
+	static Transform BeforeTheHighWire(Player player)
+	{
+		Until(player, 52f);
+		Transform wire = Find("trench_b(Clone)/BarbedWireHigh").transform;
+		Gus.transform.position = new Vector3(wire.position.x, Gus.transform.position.y, wire.position.z - 8f);
+		return wire;
+	}
+
 	[Fact]
 	public void ASlidePassesUnderTheHighWireTheLandmineStunsAtItsEdgeAndKillsInsideItsKillzone()
 	{
 		Player player = Running();
-		Until(player, 52f);
-		Transform wire = Find("trench_b(Clone)/BarbedWireHigh").transform;
-		Gus.transform.position = new Vector3(wire.position.x, Gus.transform.position.y, wire.position.z - 8f);
+		Transform wire = BeforeTheHighWire(player);
 		Until(player, wire.position.z - 2f);
 		player.Run("key DownArrow down");
 		player.Wait(0.1f);
@@ -345,9 +356,7 @@ public class ObstacleTests
 	public void RunningIntoTheHighWireEarnsNoSlide()
 	{
 		Player player = Running();
-		Until(player, 52f);
-		Transform wire = Find("trench_b(Clone)/BarbedWireHigh").transform;
-		Gus.transform.position = new Vector3(wire.position.x, Gus.transform.position.y, wire.position.z - 8f);
+		Transform wire = BeforeTheHighWire(player);
 		Gus.animController.anim.SetFloat("ColliderHeight", 2f);
 		Until(player, wire.position.z + 1f);
 		Assert.True(Damage.stunAnimationTime > 0f);
