@@ -198,7 +198,7 @@ public class ResourceLoader: MonoSingleton <ResourceLoader>
 		LoadAchievementProgress();
 		LoadAdConfiguration();
 		LoadAppRaterConfiguration();
-		LoadGamplayModifiersXML();
+		LoadGameplayModifiersXML();
 	}
 
 	void LoadGameItemsXML()
@@ -237,16 +237,16 @@ public class ResourceLoader: MonoSingleton <ResourceLoader>
 		DailyRewardsUpdatedEvent(CachedDailyRewards);
 	}
 
-	void LoadGamplayModifiersXML()
+	void LoadGameplayModifiersXML()
 	{
 		CachedGameplayModifiers = DeserializeFromXML("GameplayModifiers", typeof(GameplayModifiers)) as GameplayModifiers;
 		
 		for(int i=0; i<CachedGameplayModifiers.defaultDistanceMultipliers.Count; i++)
 		{
 			var kvp = CachedGameplayModifiers.defaultDistanceMultipliers[i].Split( semicolonSeparator );
-			int d = int.Parse(kvp[0]);
-			float v = float.Parse(kvp[1]);
-			CachedGameplayModifiers.AddDistanceMultiplier(d, v);
+			int distance = int.Parse(kvp[0]);
+			float multiplier = float.Parse(kvp[1]);
+			CachedGameplayModifiers.AddDistanceMultiplier(distance, multiplier);
 		}
 
 		GameplayModifiersUpdatedEvent(CachedGameplayModifiers);
@@ -272,11 +272,11 @@ public class ResourceLoader: MonoSingleton <ResourceLoader>
 
 	void LoadUserProperties()
 	{
-		var obj = DeserializeFromPrefs( "up_persist" , typeof( UserPropertiesTracker ) );
+		var savedTracker = DeserializeFromPrefs( "up_persist" , typeof( UserPropertiesTracker ) );
 
-		if( obj != null )
+		if( savedTracker != null )
 		{
-			CachedUserPropertiesTracker = obj as UserPropertiesTracker; 
+			CachedUserPropertiesTracker = savedTracker as UserPropertiesTracker; 
 		}
 
 		CachedUserPropertiesTracker.Init();
@@ -347,7 +347,7 @@ public class ResourceLoader: MonoSingleton <ResourceLoader>
 	public void ResetAll()
 	{
 		ResetPersistentGameVars();
-		ResetAchiements();
+		ResetAchievements();
 		ResetTransientData();
 		ResetAdSettings();
 		SaveAll();
@@ -358,7 +358,7 @@ public class ResourceLoader: MonoSingleton <ResourceLoader>
 		CachedAdConfiguration.AdCount = 0;
 	}
 
-	void ResetAchiements()
+	void ResetAchievements()
 	{
 		cachedAchievementProgress.ClearCompletedIds();
 		cachedAchievementProgress.ClearCurrentAchievements();
@@ -737,9 +737,9 @@ public class ResourceLoader: MonoSingleton <ResourceLoader>
 		key = "ContinueVariant";
 		if(gameplayResources.ContainsKey(key))
 		{
-			var cV = CachedGameplayModifiers.ContinueVariant;
-			int.TryParse(gameplayResources[key], out cV);
-			CachedGameplayModifiers.ContinueVariant = cV;
+			var continueVariant = CachedGameplayModifiers.ContinueVariant;
+			int.TryParse(gameplayResources[key], out continueVariant);
+			CachedGameplayModifiers.ContinueVariant = continueVariant;
 		}
 
 		key = "MultiplierLevelRC";
@@ -778,17 +778,17 @@ public class ResourceLoader: MonoSingleton <ResourceLoader>
 		key = "CratePickupRewardRC";
 		if(gameplayResources.ContainsKey(key))
 		{
-			var setupRC = CachedGameplayModifiers.cratePickupRewardRC;
-			int.TryParse(gameplayResources[key], out setupRC );
-			CachedGameplayModifiers.cratePickupRewardRC = Mathf.Clamp(setupRC, 0, setupRC);
+			var crateRC = CachedGameplayModifiers.cratePickupRewardRC;
+			int.TryParse(gameplayResources[key], out crateRC );
+			CachedGameplayModifiers.cratePickupRewardRC = Mathf.Clamp(crateRC, 0, crateRC);
 		}
 		
 		key = "CratePickupRewardLM";
 		if(gameplayResources.ContainsKey(key))
 		{
-			var setupLM = CachedGameplayModifiers.cratePickupRewardLM;
-			int.TryParse(gameplayResources[key], out setupLM );
-			CachedGameplayModifiers.cratePickupRewardLM = Mathf.Clamp(setupLM, 0, setupLM);
+			var crateLM = CachedGameplayModifiers.cratePickupRewardLM;
+			int.TryParse(gameplayResources[key], out crateLM );
+			CachedGameplayModifiers.cratePickupRewardLM = Mathf.Clamp(crateLM, 0, crateLM);
 		}
 		
 		key = "StunDuration";
@@ -810,9 +810,9 @@ public class ResourceLoader: MonoSingleton <ResourceLoader>
 		//DistanceMultipliers
 		foreach(var kvp in gameplayResources)
 		{
-			var ke = kvp.Key;
+			var resourceKey = kvp.Key;
 			
-			if(ke.Contains("MultiplierDistance."))
+			if(resourceKey.Contains("MultiplierDistance."))
 			{
 				CachedGameplayModifiers.ClearDistanceModifiers();
 				break;
@@ -821,11 +821,11 @@ public class ResourceLoader: MonoSingleton <ResourceLoader>
 
 		foreach(var kvp in gameplayResources)
 		{
-			var ke = kvp.Key;
+			var resourceKey = kvp.Key;
 			
-			if(ke.Contains("MultiplierDistance."))
+			if(resourceKey.Contains("MultiplierDistance."))
 			{
-				var splits = ke.Split(dotSeparator, 2);
+				var splits = resourceKey.Split(dotSeparator, 2);
 
 				if(splits.Length != 2)
 				{
@@ -996,11 +996,11 @@ public class ResourceLoader: MonoSingleton <ResourceLoader>
 		key = "FacebookMessageMessageIcon";
 		if(socialTextResources.ContainsKey(key))
 		{
-			var fBookMessage = socialTextResources[key];
+			var fBookIcon = socialTextResources[key];
 			
-			if( !string.IsNullOrEmpty(fBookMessage) )
+			if( !string.IsNullOrEmpty(fBookIcon) )
 			{
-				CachedSocialText.FacebookMessageIcon = fBookMessage;
+				CachedSocialText.FacebookMessageIcon = fBookIcon;
 			}
 		}
 		
@@ -1100,7 +1100,7 @@ public class ResourceLoader: MonoSingleton <ResourceLoader>
 		return desiredObject;
 	}
 
-	void XMLSerialize( string playePrefsKey, object objectToSerialize, Type classType )
+	void XMLSerialize( string playerPrefsKey, object objectToSerialize, Type classType )
 	{
 		XmlSerializer serializer = new XmlSerializer( classType );
 		
@@ -1110,7 +1110,7 @@ public class ResourceLoader: MonoSingleton <ResourceLoader>
 		
 		serializer.Serialize( textWriter, objectToSerialize );
 		
-		PlayerPrefs.SetString( playePrefsKey, sb.ToString() );
+		PlayerPrefs.SetString( playerPrefsKey, sb.ToString() );
 	}
 
 	#endregion 
