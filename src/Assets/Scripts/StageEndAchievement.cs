@@ -221,21 +221,21 @@ public class StageEndAchievement : MonoBehaviour
 	{
 		achievementID = ID;
 
-		CurrentAchievement temp = null;
+		CurrentAchievement currentAchievement = null;
 		for(int i = 0; i < MonoSingleton<ResourceLoader>.Instance.CachedAchievementProgress.CurrentAchievements(MonoSingleton<ResourceLoader>.Instance.TransientData.GameLevel).Count; i++)
 		{
 			if(MonoSingleton<ResourceLoader>.Instance.CachedAchievementProgress.CurrentAchievements(MonoSingleton<ResourceLoader>.Instance.TransientData.GameLevel)[i].Id == ID)
 			{
-				temp = MonoSingleton<ResourceLoader>.Instance.CachedAchievementProgress.CurrentAchievements(MonoSingleton<ResourceLoader>.Instance.TransientData.GameLevel)[i];
+				currentAchievement = MonoSingleton<ResourceLoader>.Instance.CachedAchievementProgress.CurrentAchievements(MonoSingleton<ResourceLoader>.Instance.TransientData.GameLevel)[i];
 				i = MonoSingleton<ResourceLoader>.Instance.CachedAchievementProgress.CurrentAchievements(MonoSingleton<ResourceLoader>.Instance.TransientData.GameLevel).Count;
 			}
 		}
 
 		data = MonoSingleton<AchievementsManager>.Instance.GetAchievement(achievementID);
 
-		if(temp != null)
+		if(currentAchievement != null)
 		{
-			data.collectionCount = temp.CollectionCount;
+			data.collectionCount = currentAchievement.CollectionCount;
 		}
 
 		
@@ -263,19 +263,19 @@ public class StageEndAchievement : MonoBehaviour
 
 	void UpdateToCacheData()
 	{
-		CurrentAchievement temp = null;
+		CurrentAchievement currentAchievement = null;
 		for(int i = 0; i < MonoSingleton<ResourceLoader>.Instance.CachedAchievementProgress.CurrentAchievements(MonoSingleton<ResourceLoader>.Instance.TransientData.GameLevel).Count; i++)
 		{
 			if(MonoSingleton<ResourceLoader>.Instance.CachedAchievementProgress.CurrentAchievements(MonoSingleton<ResourceLoader>.Instance.TransientData.GameLevel)[i].Id == achievementID)
 			{
-				temp = MonoSingleton<ResourceLoader>.Instance.CachedAchievementProgress.CurrentAchievements(MonoSingleton<ResourceLoader>.Instance.TransientData.GameLevel)[i];
+				currentAchievement = MonoSingleton<ResourceLoader>.Instance.CachedAchievementProgress.CurrentAchievements(MonoSingleton<ResourceLoader>.Instance.TransientData.GameLevel)[i];
 				i = MonoSingleton<ResourceLoader>.Instance.CachedAchievementProgress.CurrentAchievements(MonoSingleton<ResourceLoader>.Instance.TransientData.GameLevel).Count;
 			}
 		}
 		
-		if(temp != null)
+		if(currentAchievement != null)
 		{
-			data.collectionCount = temp.CollectionCount;
+			data.collectionCount = currentAchievement.CollectionCount;
 		}
 	}
 }

@@ -62,10 +62,10 @@ public class StageEndDistanceDisplay : MonoBehaviour
 	/// </summary>
 	public void UpdatePersonalBest()
 	{
-		if(pVars.personalBest[ResourceLoader.Instance.TransientData.CurrentStage] < Mathf.RoundToInt((float)tVars.DistanceTraveled))
+		if(pVars.personalBest[ResourceLoader.Instance.TransientData.CurrentStage] < Mathf.RoundToInt(tVars.DistanceTraveled))
 		{
 			personalBest.SetActive(true);
-			pVars.personalBest[ResourceLoader.Instance.TransientData.CurrentStage] = Mathf.RoundToInt((float)tVars.DistanceTraveled);
+			pVars.personalBest[ResourceLoader.Instance.TransientData.CurrentStage] = Mathf.RoundToInt(tVars.DistanceTraveled);
 			pVars.Save();
 		}
 		else

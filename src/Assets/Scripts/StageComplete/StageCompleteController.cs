@@ -122,11 +122,11 @@ public class StageCompleteController : MonoBehaviour
         Time.timeScale = 1.0f;
         if (ResourceLoader.Instance.TransientData.GameLevel == "1")
         {
-            PlayGameServices.submitScore("LEADERBOARD_ID_LEVEL_1", (long)ResourceLoader.Instance.TransientData.DistanceTraveled);
+            PlayGameServices.submitScore("LEADERBOARD_ID_LEVEL_1", ResourceLoader.Instance.TransientData.DistanceTraveled);
         }
         else if (ResourceLoader.Instance.TransientData.GameLevel == "2")
         {
-            PlayGameServices.submitScore("LEADERBOARD_ID_LEVEL_2", (long)ResourceLoader.Instance.TransientData.DistanceTraveled);
+            PlayGameServices.submitScore("LEADERBOARD_ID_LEVEL_2", ResourceLoader.Instance.TransientData.DistanceTraveled);
         }
         updatesComplete = false;
 		DisableButtons();
@@ -274,8 +274,8 @@ public class StageCompleteController : MonoBehaviour
 	}
 	private void Update()
 	{
-		int distanceShown = (int)(this.rcEarntThisRound * (this.distanceDisplay.counter.distanceShown / this.distanceDisplay.counter._endDisplay));
-		this.rcGainedDisplay.text = distanceShown.ToString();
+		int rcShown = (int)(this.rcEarntThisRound * (this.distanceDisplay.counter.distanceShown / this.distanceDisplay.counter._endDisplay));
+		this.rcGainedDisplay.text = rcShown.ToString();
 	}
 	public void UpdateDistanceDisplay(float percent)
 	{
@@ -306,11 +306,11 @@ public class StageCompleteController : MonoBehaviour
         displayLevel++;
         labelPlayerLevel.text = displayLevel.ToString();
         configureRankIcons(displayLevel);
-        int bonusAmmount = playerLevels.levels[displayLevel - 1].rewardLM;
-        pVars.LivingMetal += bonusAmmount;
-        UpdateLMEarnt(bonusAmmount);
-        currencyDisplay.addLM(bonusAmmount);
-        OnLMCurrencyAwardedEvent(bonusAmmount, CurrencySourceEnum.LMLevelUp);
+        int bonusAmount = playerLevels.levels[displayLevel - 1].rewardLM;
+        pVars.LivingMetal += bonusAmount;
+        UpdateLMEarnt(bonusAmount);
+        currencyDisplay.addLM(bonusAmount);
+        OnLMCurrencyAwardedEvent(bonusAmount, CurrencySourceEnum.LMLevelUp);
         PopLevel();
 	}
 
