@@ -125,8 +125,8 @@ public class InGameUI : MonoBehaviour
 		
 		//once paused we hide the button
 		if(pauseScreen == null) {			
-			GameObject pauseScreen_obj = Resources.Load("PauseScreen") as GameObject;
-			pauseScreen = Instantiate(pauseScreen_obj,new Vector3(0f,0f,-1f),Quaternion.identity) as GameObject;
+			GameObject pauseScreenPrefab = Resources.Load("PauseScreen") as GameObject;
+			pauseScreen = Instantiate(pauseScreenPrefab,new Vector3(0f,0f,-1f),Quaternion.identity) as GameObject;
 			pauseScreen.transform.parent = transform;
 			pauseScreen.transform.localScale = new Vector3(.775f,.775f,.775f);
 		}else{

@@ -234,11 +234,11 @@ public class MenuController : MonoBehaviour
   {
     if(!MonoSingleton<DailyRewardPanel>.Instance.panel.activeSelf)
     {
-      bool rewardAvilable = MonoSingleton<ResourceLoader>.Instance.CachedDailyRewards.dailyRewardAvailable();
+      bool rewardAvailable = MonoSingleton<ResourceLoader>.Instance.CachedDailyRewards.dailyRewardAvailable();
       rewardPanel = MonoSingleton<DailyRewardPanel>.Instance.panel;
-      rewardPanel.SetActive(rewardAvilable);
+      rewardPanel.SetActive(rewardAvailable);
 
-      if(rewardAvilable)
+      if(rewardAvailable)
       {
         MonoSingleton<DailyRewardPanel>.Instance.unlockReward();
         DailyRewardPanel.CloseComplete += dailyRewardPanelClose;

@@ -71,11 +71,11 @@ public class PersistentMusic : MonoSingleton<PersistentMusic> {
 	}
 	
 	IEnumerator fadeMusic(float v, float t, bool bStop) {
-		float tmp = 0f;
+		float elapsed = 0f;
 		float startVolume = menuMusic.volume;
-		while (tmp < t) {
-			targetVolume = Mathf.Lerp(startVolume,v,tmp/t);
-			tmp += Time.deltaTime;
+		while (elapsed < t) {
+			targetVolume = Mathf.Lerp(startVolume,v,elapsed/t);
+			elapsed += Time.deltaTime;
 			yield return null;
 		}
 		targetVolume = v;
@@ -86,11 +86,11 @@ public class PersistentMusic : MonoSingleton<PersistentMusic> {
 	}
 		
 	IEnumerator fadeGameMusic(float v, float t, bool bStop) {
-		float tmp = 0f;
+		float elapsed = 0f;
 		float startVolume = gameMusic.volume;
-		while (tmp < t) {
-			targetGameVolume = Mathf.Lerp(startVolume,v,tmp/t);
-			tmp += Time.deltaTime;
+		while (elapsed < t) {
+			targetGameVolume = Mathf.Lerp(startVolume,v,elapsed/t);
+			elapsed += Time.deltaTime;
 			yield return null;
 		}
 		targetGameVolume = v;
