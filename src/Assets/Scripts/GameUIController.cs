@@ -183,14 +183,14 @@ public partial class GameUIController : MonoBehaviour
 
 	public void FadeToMainMenu() {
 		if (LoadingOverlay.Instance.pannel.alpha < 0.1f) {
-			loadingOverlay.OnFadeInComplete -= OnLoadingOveralyFadeInComplete;
-			loadingOverlay.OnFadeInComplete += OnLoadingOveralyFadeInComplete;
+			loadingOverlay.OnFadeInComplete -= OnLoadingOverlayFadeInComplete;
+			loadingOverlay.OnFadeInComplete += OnLoadingOverlayFadeInComplete;
 			loadingOverlay.FadeIn();
 		}
 	}
 
-	void OnLoadingOveralyFadeInComplete() {
-		loadingOverlay.OnFadeInComplete -= OnLoadingOveralyFadeInComplete;
+	void OnLoadingOverlayFadeInComplete() {
+		loadingOverlay.OnFadeInComplete -= OnLoadingOverlayFadeInComplete;
 		PersistentMusic.EnableMenuAudio();
 
 		#region Cleanup level controller (move this to use a single 'OnLevelExiting'
@@ -352,6 +352,6 @@ public partial class GameUIController : MonoBehaviour
 		GameState.OnPlayerDeath -= OnLose;
 		GameState.OnLevelEnded -= OnLevelEnd;
 		LevelProxy.GameLevelReady -= OnGameLevelLoadedAndReady;
-		loadingOverlay.OnFadeInComplete -= OnLoadingOveralyFadeInComplete;	
+		loadingOverlay.OnFadeInComplete -= OnLoadingOverlayFadeInComplete;	
 	}
 }

@@ -81,7 +81,7 @@ public class DebugLevel : MonoBehaviour
             transientVars.playerControllerScript.lockGroundPosition = transientVars.godMode;
     }
 
-    private void ToggleCameEffects()
+    private void ToggleCameraEffects()
     {
         LoadingOverlay.Instance.FadeOut();
     }
@@ -127,7 +127,7 @@ public class DebugLevel : MonoBehaviour
         ypos += 90;
         if (GUI.Button(new Rect(10, ypos, 300, 80), "Camera Effects" + Application.platform))
         {
-            ToggleCameEffects();
+            ToggleCameraEffects();
         }
     }
 }
