@@ -58,7 +58,7 @@ public class GameplayModifiers
 	public void SortDistanceMultipliers()
 	{
 		keyListSorted = new List<int>( distanceMultipliers.Keys );
-		keyListSorted.Sort( delegate(int item1, int item2) { int diff = item1.CompareTo(item2); return diff; });
+		keyListSorted.Sort( delegate(int item1, int item2) { return item1.CompareTo(item2); });
 	}
 	
 	public MultiplierInfo GetDistanceMultiplierWithDistance( int distanceTravelled )

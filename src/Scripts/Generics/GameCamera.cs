@@ -163,10 +163,9 @@ public class GameCamera : MonoSingleton<GameCamera>
 			Vector3 dLook = Vector3.Lerp(lookTarget.position, followTarget.position, 0.8f);
 			curLook = Vector3.SmoothDamp( curLook, dLook, ref lookVel, rDamp);
 			
-			Vector3 tmp = curLook;
 			
 			transform.position = targetPos;		
-			transform.LookAt( tmp + lookCurShake * shakeScale );
+			transform.LookAt( curLook + lookCurShake * shakeScale );
 
 			UpdateCameraShake();
 			

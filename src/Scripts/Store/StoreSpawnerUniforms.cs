@@ -74,7 +74,7 @@ public class StoreSpawnerUniforms : MonoBehaviour
 			CreateItemView( uniformList[i], counter);
 		}
 		
-		UIDraggablePanel draggablePanel = gameObject.GetComponent<UIDraggablePanel>() as UIDraggablePanel;
+		UIDraggablePanel draggablePanel = gameObject.GetComponent<UIDraggablePanel>();
 		draggablePanel.repositionClipping = true;
 		draggablePanel.ResetPosition();
 		
@@ -97,7 +97,7 @@ public class StoreSpawnerUniforms : MonoBehaviour
 		UniformViews[counter] = storeItem;
 		counter ++;
 		// dragPanel
-		UIDraggablePanel draggablePanel = gameObject.GetComponent<UIDraggablePanel>() as UIDraggablePanel;
+		UIDraggablePanel draggablePanel = gameObject.GetComponent<UIDraggablePanel>();
 		draggablePanel.ResetPosition();
 	}
 	

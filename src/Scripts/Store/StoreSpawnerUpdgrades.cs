@@ -67,7 +67,7 @@ public class StoreSpawnerUpdgrades : MonoBehaviour
 			CreateItemView( gameItemsList[i], counter);
 		}
 		
-		UIDraggablePanel draggablePanel = gameObject.GetComponent<UIDraggablePanel>() as UIDraggablePanel;
+		UIDraggablePanel draggablePanel = gameObject.GetComponent<UIDraggablePanel>();
 		draggablePanel.repositionClipping = true;
 		draggablePanel.ResetPosition();
 		
@@ -97,7 +97,7 @@ public class StoreSpawnerUpdgrades : MonoBehaviour
 		UpgradeItems[counter] = storeItem;
 		counter ++;
 		// dragPanel
-		UIDraggablePanel draggablePanel = gameObject.GetComponent<UIDraggablePanel>() as UIDraggablePanel;
+		UIDraggablePanel draggablePanel = gameObject.GetComponent<UIDraggablePanel>();
 		draggablePanel.ResetPosition();
 	}
 }

@@ -21,9 +21,9 @@ public class StoreViewPurchase : MonoBehaviour
 	
 	void Start()
 	{
-		if(store == null && ((Transform)transform.parent.transform.parent).transform.parent.gameObject != null)
+		if(store == null && transform.parent.transform.parent.transform.parent.gameObject != null)
 		{
-			store = ((Transform)transform.parent.transform.parent).transform.parent.gameObject;
+			store = transform.parent.transform.parent.transform.parent.gameObject;
 		}
 		
 		if(store == null && FindObjectOfType(typeof(StoreController))!=null)

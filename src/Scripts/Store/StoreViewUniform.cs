@@ -50,7 +50,7 @@ public class StoreViewUniform : MonoBehaviour
 	
 		if(store == null)
 		{
-			store = ((Transform)transform.parent.transform.parent).transform.parent.gameObject;
+			store = transform.parent.transform.parent.transform.parent.gameObject;
 		}
 
 		configureRankIcons();

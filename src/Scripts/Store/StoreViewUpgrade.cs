@@ -38,7 +38,7 @@ public class StoreViewUpgrade : MonoBehaviour
 		
 		if(store == null)
 		{
-			store = ((Transform)transform.parent.transform.parent).transform.parent.gameObject;
+			store = transform.parent.transform.parent.transform.parent.gameObject;
 		}
 	}
 	public void UpdateLayout()

@@ -26,8 +26,7 @@ public class GameItems
 		List<GameItem> upgrades = new List<GameItem>(GetUpgradableItems());
 
 		upgrades.Sort( (item1, item2) => {
-			int result =  item1.displayOrder.CompareTo(item2.displayOrder);
-			 return result;
+			return item1.displayOrder.CompareTo(item2.displayOrder);
 		});
 
 		return upgrades;
