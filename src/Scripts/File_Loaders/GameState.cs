@@ -9,9 +9,9 @@ public static class GameState
 	public static event System.Action DoStartGame = delegate { };
 	public static event System.Action<object> DoPlayerRevive = delegate { };
 	
-	public static void NotifyLevelEnded( bool b )
+	public static void NotifyLevelEnded( bool playerDead )
 	{
-		OnLevelEnded( b );
+		OnLevelEnded( playerDead );
 	}
 	
 	public static void NotifyPlayerDeath( DamageTypes killtype )

@@ -109,10 +109,10 @@ public class CinematicIntroController : MonoBehaviour {
 			cinematicIntro.SetActive( true );
 			
 			Animation anim = cinematicIntro.gameObject.GetComponentInChildren<Animation>();
-			AnimationEvent animationEventCileaser = new AnimationEvent();
-			animationEventCileaser.time = anim.clip.length;
-			animationEventCileaser.functionName = "OnCustomAnimationEvent";
-			anim.clip.AddEvent(animationEventCileaser); 
+			AnimationEvent clipEndEvent = new AnimationEvent();
+			clipEndEvent.time = anim.clip.length;
+			clipEndEvent.functionName = "OnCustomAnimationEvent";
+			anim.clip.AddEvent(clipEndEvent); 
 			
 			CinematicEvents cEvents = anim.gameObject.AddComponent<CinematicEvents>();
 			cEvents.owner = this.gameObject;

@@ -26,9 +26,9 @@ public class DamageObstacle : MonoBehaviour {
 			SphereCollider sp = trigger.GetComponent<SphereCollider>();
 			if( sp != null )
 			{
-				Color tmp = Color.red;
-				tmp.a = 0.75f;
-				Gizmos.color = tmp;
+				Color gizmoColor = Color.red;
+				gizmoColor.a = 0.75f;
+				Gizmos.color = gizmoColor;
 
 				Gizmos.DrawSphere(sp.bounds.center, sp.radius * killzone);	
 			}			
@@ -62,14 +62,14 @@ public class DamageObstacle : MonoBehaviour {
 			Vector3 p = player.transform.position;
 			Vector3 d = go.collider.bounds.center;
 						
-			float int_d = Vector3.Distance( p, d );
+			float distance = Vector3.Distance( p, d );
 			
-			float strenth = int_d / sp.radius;
+			float strength = distance / sp.radius;
 						
 
 			if( damageType == DamageTypes.LANDMINE )
 			{	
-				if(strenth < killzone )
+				if(strength < killzone )
 				{
 					player.SendMessage("Kill", damageType );
 				}

@@ -210,10 +210,10 @@ public class GameCamera : MonoSingleton<GameCamera>
 
 
 			curLook = Vector3.SmoothDamp( curLook, lookTarget.position, ref lookVel, rDamp);
-			Vector3 tmp = lookTarget.position + (lookTarget.position - curLook) * lookOffset;
+			Vector3 lookPoint = lookTarget.position + (lookTarget.position - curLook) * lookOffset;
 			
 			transform.position = targetPos;
-			transform.LookAt( tmp + lookCurShake * shakeScale );
+			transform.LookAt( lookPoint + lookCurShake * shakeScale );
 					
 			UpdateCameraShake();
 		}

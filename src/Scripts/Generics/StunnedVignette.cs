@@ -21,9 +21,9 @@ public class StunnedVignette : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 	
-		bool b = stunDuration > stunFalloff;
+		bool stunned = stunDuration > stunFalloff;
 		
-		targetAlpha = b ? 1 : 0;
+		targetAlpha = stunned ? 1 : 0;
 		smoothedAlpha = Mathf.Lerp(smoothedAlpha, targetAlpha, 10 * Time.deltaTime);
 		
 		if(smoothedAlpha > 0.1f)

@@ -12,13 +12,13 @@ public class MutatorMartianGas : MonoBehaviour {
 	void Start () {
 		
 		
-		GameObject obj = Instantiate(martian_gas) as GameObject;
-		obj.transform.parent = this.transform;
-		gas = obj.GetComponent<MartianGasEmitter>();
+		GameObject gasObject = Instantiate(martian_gas) as GameObject;
+		gasObject.transform.parent = this.transform;
+		gas = gasObject.GetComponent<MartianGasEmitter>();
 		
 		if (QualityTest.IsSlowDevice())
 		{
-			Destroy(obj);
+			Destroy(gasObject);
 		}
 		
 	}

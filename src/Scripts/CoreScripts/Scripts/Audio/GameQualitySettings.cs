@@ -3,13 +3,13 @@ using System;
 
 public class GameQualitySettings {
 
-	private static GameQuality GameQualitySettting;
+	private static GameQuality GameQualitySetting;
 	public static event Action OnQualityChanged = () => {};
 	static Action fu;
 
 	public static GameQuality current 
 	{
-		get { return GameQualitySettting; }
+		get { return GameQualitySetting; }
 	}
 	public static int nativeWidth = 0;
 	public static int nativeHeight = 0;
@@ -22,8 +22,8 @@ public class GameQualitySettings {
 			nativeHeight = Screen.height;
 		}
 
-		GameQualitySettting = gq;
-		switch( GameQualitySettting ) 
+		GameQualitySetting = gq;
+		switch( GameQualitySetting ) 
 		{
 		case GameQuality.LOW:
 			QualitySettings.SetQualityLevel(0);

@@ -11,11 +11,11 @@ public class AbstractInputConfig {
 	
 	public virtual bool AllowTilt()
 	{
-		bool b = useTilt;
+		bool allow = useTilt;
 		if(devControls.bUsed == true )
 		{
-			b = false;
+			allow = false;
 		}
-		return b;
+		return allow;
 	}
 }
