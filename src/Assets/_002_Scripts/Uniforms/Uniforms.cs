@@ -15,8 +15,7 @@ public class Uniforms
         uniformsSorted.Sort((item1, item2) =>
         {
 			// this should create a list sorted by the displayOrder property in the Uniform.cs class
-            int comparison = item1.displayOrder.CompareTo(item2.displayOrder);
-            return comparison;
+            return item1.displayOrder.CompareTo(item2.displayOrder);
         });
 		return uniformsSorted;
     }

@@ -59,8 +59,7 @@ public class ClusterSequence : MonoBehaviour {
 			//reset clusterObject
 			clusterObjectSpawnStack.RemoveAt(0);
 
-			ClusterObject cob = go.GetComponent<ClusterObject>();
-			return cob;
+			return go.GetComponent<ClusterObject>();
 		}
 		
 		return null;
