@@ -144,7 +144,7 @@ public class ClusterController : MonoBehaviour
 			if(!cachedSequences.ContainsKey(currentSequence.nextSequence)){
 				yield return StartCoroutine(LoadSequence(currentSequence.nextSequence));
 			}
-			currentSequence = cachedSequences[currentSequence.nextSequence] as ClusterSequence;
+			currentSequence = cachedSequences[currentSequence.nextSequence];
 		}
 
 		//track our starting cluster for later use setting the initial player pos
@@ -184,14 +184,14 @@ public class ClusterController : MonoBehaviour
 		{
 			string next = currentSequence.nextSequence;
 			if(cachedSequences.ContainsKey(next) && cachedSequences[next] != null){
-				currentSequence = cachedSequences[next] as ClusterSequence;
+				currentSequence = cachedSequences[next];
 				currentSequence.ResetClusterSequence();
 				
 			}else{
 				// Load it, or wait while an earlier spawn still loads it
 				yield return StartCoroutine(LoadSequence(next));
 				while(cachedSequences[next] == null) yield return null;
-				currentSequence = cachedSequences[next] as ClusterSequence;
+				currentSequence = cachedSequences[next];
 			}
             
 
@@ -217,10 +217,10 @@ public class ClusterController : MonoBehaviour
 	}
 
 	// Activate the cluster, reset values
-	void PrepareCluster(ClusterObject tmp)
+	void PrepareCluster(ClusterObject cluster)
 	{
-		tmp.gameObject.SetActive(true);
-		tmp.ResetClusterObject();
+		cluster.gameObject.SetActive(true);
+		cluster.ResetClusterObject();
 	}
 	
 	// Move the new cluster into place
