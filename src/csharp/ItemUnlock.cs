@@ -19,7 +19,7 @@ public class ItemUnlock : MonoBehaviour {
 	public GameObject torso;
 	public GameObject contentContainer;
 	
-	private Vector3 offSecreen = new Vector3(Screen.width, 0f, -10f);
+	private Vector3 offScreen = new Vector3(Screen.width, 0f, -10f);
 	private float ANIM_SPEED = 0.2f;
 
 	// Use this for initialization
@@ -151,7 +151,7 @@ public class ItemUnlock : MonoBehaviour {
 		TweenAlpha t = TweenAlpha.Begin(background.gameObject, ANIM_SPEED, 0f);
 		t.eventReceiver = gameObject;
 		t.callWhenFinished = "TweenOutComplete";
-		TweenPosition.Begin(contentContainer, ANIM_SPEED, offSecreen * -1);
+		TweenPosition.Begin(contentContainer, ANIM_SPEED, offScreen * -1);
 	}
 	
 	public void TweenOutComplete(UITweener tween)
@@ -159,7 +159,7 @@ public class ItemUnlock : MonoBehaviour {
 		stageEnd.ContinueFromUnlock();
 		Destroy(itemModel);
 		gameObject.SetActive(false);
-		contentContainer.transform.localPosition = offSecreen;
+		contentContainer.transform.localPosition = offScreen;
 	}
 	
 	void CloseWindow()

@@ -55,13 +55,13 @@ public class AchievementsManager : MonoSingleton<AchievementsManager>
         PreProcessData preprocessData = new PreProcessData();
         preprocessData.achievementReward = new List<int>();
 
-        int rewardAchievectLM = 0;
+        int rewardAchievementLM = 0;
         int currentRew = 0;
 
         for (int i = 0; i < currentAchievements.Count; i++)
         {   
              currentRew = currentAchievements[i].PreProcess(idsCollected);
-             rewardAchievectLM += currentAchievements[i].PreProcess(idsCollected);
+             rewardAchievementLM += currentAchievements[i].PreProcess(idsCollected);
 
              if(currentRew > 0)
                  preprocessData.achievementReward.Add(currentRew);
@@ -146,7 +146,7 @@ public class AchievementsManager : MonoSingleton<AchievementsManager>
                 currentAchievements[i] = FindIncompleteAchievement();
                 currentAchievements[i].onAchievementComplete += this.onAchievementComplete;
 
-                saveNewAchivement(completedID, currentAchievements[i].achievementId);
+                saveNewAchievement(completedID, currentAchievements[i].achievementId);
                 return currentAchievements[i];
             }
         }
@@ -207,7 +207,7 @@ public class AchievementsManager : MonoSingleton<AchievementsManager>
         }
     }
 
-    private void saveNewAchivement(int oldId, int newId)
+    private void saveNewAchievement(int oldId, int newId)
     {
         for (int i = 0; i < ResourceLoader.Instance.CachedAchievementProgress.CurrentAchievements(currentLevel).Count; i++)
         {            

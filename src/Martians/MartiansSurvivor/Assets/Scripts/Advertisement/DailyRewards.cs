@@ -35,8 +35,8 @@ public class DailyRewards
     {
         DateTime dateTimeNow = DateTime.Now;
         DateTime lastGranted = lastRewardGranted;
-        var curerntRewardTime = dateTimeNow - lastGranted;
-        if (curerntRewardTime.TotalMinutes > (2 * minuteOffset))  //allows player two days before rewards rest
+        var currentRewardTime = dateTimeNow - lastGranted;
+        if (currentRewardTime.TotalMinutes > (2 * minuteOffset))  //allows player two days before rewards rest
         {
             numberOfDailyRewardsClaimed = 0;
             RestRewards();
@@ -48,7 +48,7 @@ public class DailyRewards
             return false;
         }
 
-        return curerntRewardTime.TotalMinutes > minuteOffset;
+        return currentRewardTime.TotalMinutes > minuteOffset;
     }
 
     public void rewardPlayer(int rations, int victisite)

@@ -96,9 +96,9 @@ public class UserPropertiesTracker
             amplifyUserGroupsDictionary.Add("Items.CratesPickedUp." + itemCount.ItemName, itemCount.ItemCount.ToString());
         }
 
-        foreach (var upgadeLevel in ResourceLoader.Instance.CachedGameplayVars.upgradeLevels.upgradeLevels)
+        foreach (var upgradeLevel in ResourceLoader.Instance.CachedGameplayVars.upgradeLevels.upgradeLevels)
         {
-            amplifyUserGroupsDictionary.Add("Items.UpgradeLevel." + upgadeLevel.itemType.ToString(), upgadeLevel.upgradeLevel.ToString());
+            amplifyUserGroupsDictionary.Add("Items.UpgradeLevel." + upgradeLevel.itemType.ToString(), upgradeLevel.upgradeLevel.ToString());
         }
 
         return amplifyUserGroupsDictionary;
