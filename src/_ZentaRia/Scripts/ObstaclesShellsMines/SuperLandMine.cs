@@ -10,8 +10,8 @@ public class SuperLandMine : ResetableGameObject, IResetableGameObject {
 
 	}
 
-	private void TestMe(GameObject go) {
-		trigger.onObstacleEnter-=TestMe;
+	private void Explode(GameObject go) {
+		trigger.onObstacleEnter-=Explode;
 		gameObject.renderer.enabled = false;
 		particles.Play();
 	}
@@ -21,9 +21,9 @@ public class SuperLandMine : ResetableGameObject, IResetableGameObject {
 	public override void ResetGameState() {
 
 		gameObject.renderer.enabled = true;
-		trigger.onObstacleEnter-=TestMe;
-		trigger.onObstacleEnter-=TestMe;
-		trigger.onObstacleEnter+=TestMe;
+		trigger.onObstacleEnter-=Explode;
+		trigger.onObstacleEnter-=Explode;
+		trigger.onObstacleEnter+=Explode;
 
 	}
 }

@@ -372,11 +372,11 @@ public class UserPropertiesTracker
         StartGameTimestamp = Time.time;
 
         // Log revive Event
-        Dictionary<string, string> randomParams = new Dictionary<string, string>
+        Dictionary<string, string> reviveParams = new Dictionary<string, string>
         {
             { "PlayerLevel", ResourceLoader.Instance.CachedGameplayVars.playerLevel.ToString() }
         };
-        AnalyticsManager.Instance.LogNamedEvent("Run.RunContinues", randomParams, true);
+        AnalyticsManager.Instance.LogNamedEvent("Run.RunContinues", reviveParams, true);
 
         // Swrve event for continue
         AnalyticsManager.Instance.LogNamedEvent("Run.DeathFlow", "state", "revived");
