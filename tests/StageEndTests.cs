@@ -127,7 +127,7 @@ public class StageEndTests
 		});
 		Results(player);
 		Assert.Contains("Text \"ALL ACHIEVEMENTS COMPLETE!\"", player.Show());
-		Assert.True(Manager.AllAchievementsCompete);
+		Assert.True(Manager.AllAchievementsComplete);
 		player.Run("click MainMenu");
 		player.Wait(1f);
 		Assert.Contains("Level1Achievements \"5/5\"", player.Show());
@@ -332,7 +332,7 @@ public class StageEndTests
 		Assert.Equal(new[] { (4, 0), (2, 120) }, Manager.currentAchievements.Select(a => (a.achievementId, a.collectionCount)));
 		progress.CompletedIds("1").AddRange(new[] { 2, 4, 5 });
 		Assert.Equal(-1, Manager.GetNextAchievement(4).achievementId);
-		Assert.True(Manager.AllAchievementsCompete);
+		Assert.True(Manager.AllAchievementsComplete);
 	}
 
 	[Fact]

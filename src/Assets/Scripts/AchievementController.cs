@@ -74,7 +74,7 @@ public class AchievementController : MonoBehaviour
 
 		if(newUpdateCounter == AchievementDisplays.Count)
 		{
-			if(MonoSingleton<AchievementsManager>.Instance.AllAchievementsCompete)
+			if(MonoSingleton<AchievementsManager>.Instance.AllAchievementsComplete)
 			{
 				Debug.Log("ALL COMPLETE");
 

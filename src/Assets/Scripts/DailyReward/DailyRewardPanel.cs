@@ -57,7 +57,7 @@ public class DailyRewardPanel : MonoSingleton<DailyRewardPanel> {
 		
 		if (index > ResourceLoader.Instance.CachedDailyRewards.rewards.Count -1) {
 			index = 0;
-			ResourceLoader.Instance.CachedDailyRewards.RestRewards();
+			ResourceLoader.Instance.CachedDailyRewards.ResetRewards();
 		}
 		
 		ResourceLoader.Instance.CachedDailyRewards.numberOfDailyRewardsClaimed = index;

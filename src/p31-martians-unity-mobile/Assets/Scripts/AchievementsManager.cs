@@ -6,7 +6,7 @@ public class AchievementsManager : MonoSingleton<AchievementsManager>
     [SerializeField] private Achievements allAchievements;
     public float distanceTraveled;
 
-    public bool AllAchievementsCompete = false;
+    public bool AllAchievementsComplete = false;
 
     public bool showDebug = true;
 
@@ -167,7 +167,7 @@ public class AchievementsManager : MonoSingleton<AchievementsManager>
             }
         }
 
-        AllAchievementsCompete = true;
+        AllAchievementsComplete = true;
 
         Achievement newAchievement = new Achievement();
 

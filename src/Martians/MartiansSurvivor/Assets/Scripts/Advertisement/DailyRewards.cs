@@ -20,7 +20,7 @@ public class DailyRewards
 
     public List<Reward> rewards = new List<Reward>();
 
-    public void RestRewards()
+    public void ResetRewards()
     {       
         for (int i = 0; i < rewards.Count; i++)
         {
@@ -39,7 +39,7 @@ public class DailyRewards
         if (currentRewardTime.TotalMinutes > (2 * minuteOffset))  //allows player two days before rewards rest
         {
             numberOfDailyRewardsClaimed = 0;
-            RestRewards();
+            ResetRewards();
         }
 
         if (firstLoad == true)  //If this is the first time the player has interacted with the reward panel, return false
