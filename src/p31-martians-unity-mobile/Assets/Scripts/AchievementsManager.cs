@@ -151,9 +151,7 @@ public class AchievementsManager : MonoSingleton<AchievementsManager>
             }
         }
 
-        Achievement newAchievement = new Achievement();
-
-        return newAchievement;
+        return new Achievement();
     }
 
     private Achievement FindIncompleteAchievement()
@@ -169,9 +167,7 @@ public class AchievementsManager : MonoSingleton<AchievementsManager>
 
         AllAchievementsComplete = true;
 
-        Achievement newAchievement = new Achievement();
-
-        return newAchievement;
+        return new Achievement();
     }
 
     public void saveProgress(int achievementID, GameItemAchievementId collectionID, int collectionCount, bool systemAchievement)
@@ -256,9 +252,7 @@ public class AchievementsManager : MonoSingleton<AchievementsManager>
                 return allAchievements.systemAchievements[i];
         }
 
-        Achievement newAchievement = new Achievement();
-
-        return newAchievement;
+        return new Achievement();
     }
 
     public void Reset()
